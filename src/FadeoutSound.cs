@@ -1,10 +1,5 @@
 using UnityEngine;
 
-public enum Fade{
-	In,
-	Out
-};
-
 public class FadeoutSound : MonoBehaviour {
 
 	public float fadeTime;

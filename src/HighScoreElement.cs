@@ -45,7 +45,7 @@ public class HighScoreElement {
         day = highScoreCsv.day;
 
         // stageの決め打ち。
-        if (highScoreCsv.music == DefaultHighScoreCSV.MusicType.FOREST) {
+        if (highScoreCsv.music == DefaultHighScoreCSV.MusicType.RU_READY) {
             stageName = "forest in aomori";
         } else if (highScoreCsv.music == DefaultHighScoreCSV.MusicType.SPEED_FIGHTER) {
             stageName = "city in tokyo";

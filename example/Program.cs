@@ -1,0 +1,9 @@
+// Starts the game at build index 0 (Splash); `classic` builds the classic GamePlay. Reads one
+// command a line from standard input (see README).
+using System;
+using System.Linq;
+
+Host.Start(args.Contains("classic"));
+string line;
+bool going = true;
+while (going && (line = Console.ReadLine()) != null) UnityEngine.Engine.Guard(() => going = Host.Do(line));
