@@ -13,6 +13,7 @@ public static partial class Scenes
         Engine.AddScene("Splash", Splash);
         Engine.AddScene("Title", Title);
         Engine.AddScene("Launch", Launch);
+        Engine.AddScene("GamePlay", GamePlay);
     }
 
     static GameObject Obj(string name, GameObject parent = null, float x = 0, float y = 0, float z = 0)

@@ -14,14 +14,19 @@ public abstract class GameTest : IDisposable
 {
     readonly string prefsFolder = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
 
+    /// <summary>The scripts' statics as a fresh run starts them, taken before any test runs.</summary>
+    static readonly (FieldInfo, object)[] FirstValues = typeof(GameManager).Assembly.GetTypes()
+        .Where(t => !t.IsGenericTypeDefinition)
+        .SelectMany(t =>
+        {
+            System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(t.TypeHandle);
+            return t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic).Where(f => !f.IsLiteral && !f.IsInitOnly);
+        })
+        .Select(f => (f, f.GetValue(null))).ToArray();
+
     protected GameTest()
     {
-        foreach (var type in typeof(GameManager).Assembly.GetTypes().Where(t => !t.IsGenericTypeDefinition))
-        {
-            foreach (var f in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
-                if (!f.IsLiteral && !f.IsInitOnly) f.SetValue(null, f.FieldType.IsValueType ? Activator.CreateInstance(f.FieldType) : null);
-            type.TypeInitializer?.Invoke(null, null);
-        }
+        foreach (var (field, value) in FirstValues) field.SetValue(null, value);
         Engine.Reset();
         PlayerPrefs.Folder = prefsFolder;
         UnityEngine.Random.InitState(1);
@@ -43,6 +48,19 @@ public abstract class GameTest : IDisposable
     protected static T Get<T>(string name) where T : class { return Host.Find(name).GetComponent<T>(); }
 
     protected static bool Logged(string text) { return Host.Lines.Any(l => l.Contains(text)); }
+
+    /// <summary>A script's private field, read as the inspector would show it.</summary>
+    protected static T Field<T>(object o, string name)
+    {
+        for (var t = o.GetType(); t != null; t = t.BaseType)
+        {
+            var f = t.GetField(name, BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
+            if (f != null) return (T)f.GetValue(o);
+        }
+        throw new ArgumentException(name);
+    }
+
+    protected static string Sprite(string name) { return Get<UnityEngine.UI.Image>(name).sprite.name; }
 
     protected static bool Active(string name) { return Engine.SceneObjects().Any(g => g.name == name && g.activeInHierarchy); }
 }

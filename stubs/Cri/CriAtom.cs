@@ -41,7 +41,8 @@ public class CriAtomExAcb
         Cue cue = null;
         foreach (var raw in text.Split('\n'))
         {
-            string[] p = raw.Split('#')[0].Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
+            if (raw.StartsWith("#")) continue;
+            string[] p = raw.Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
             if (p.Length == 0) continue;
             if (p[0] == "cue") cues[p[1]] = cue = new Cue { name = p[1] };
             else if (p[0] == "block") { cue.lengths.Add(int.Parse(p[1])); cue.nexts.Add(int.Parse(p[2])); }
