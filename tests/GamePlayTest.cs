@@ -20,8 +20,9 @@ public class GamePlayTest : GameTest
         Assert.True(Logged("[cue] wurlitzer/wurlitzer_C3"));
         Assert.True(Active("Fire1_0"));
         Assert.Equal("num1", Sprite("OneScore100"));
-        Do("run 0.9", "click key_4", "run 0.9", "tap key_7");
+        Do("run 0.9", "click key_4", "run 0.5");
         Assert.True(Host.Find("KeySlideButtonToRight").transform.localScale.x > 1);
+        Do("run 0.4", "tap key_7");
         Do("run 6.5", "tap key_14", "run 0.9", "tap key_18", "run 0.9", "tap key_10");
         Do("run 6.5");
         Assert.True(Active("ImageGameClear"));
