@@ -82,6 +82,7 @@ public static class Host
                 Engine.Frame();
                 break;
             case "ad": Advertisement.HostStart(true); break;
+            case "seed": UnityEngine.Random.InitState(int.Parse(arg)); break;
             case "look": Print(Look(arg)); break;
             case "prefs": Print(PlayerPrefs.All.OrderBy(p => p.Key).Select(p => p.Key + " = " + Convert.ToString(p.Value, CultureInfo.InvariantCulture))); break;
             default: Print(new[] { "unknown command: " + w[0] }); break;
