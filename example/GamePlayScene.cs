@@ -209,7 +209,7 @@ public static partial class Scenes
         result.totalScoreObj = Children(Digits("ResultTotalScore", resultTop, 5, 1300, 950));
         result.totalScoreNumberSprite = Sprites("num", 10);
         result.furusomaCountSprite = Sprites("count", 10);
-        result.resultCharaSprite = Fingers.SelectMany(f => new[] { 0, 1 }.SelectMany(p => Shifts.Select(s => Sprite.Create("result_" + f + p + s)))).ToArray();
+        result.resultCharaSprite = ResultCharaSprites();
         result.charaImageObject = Engine.Template(() => Img("ResultChara", null, null, 0, 0, 200, 200));
         result.crossImageObject = Engine.Template(() => Img("ResultCross", null, "cross", 0, 0, 60, 60));
         result.numberImageObject = Engine.Template(() => Img("ResultCount", null, "count0", 0, 0, 80, 120));
@@ -243,6 +243,7 @@ public static partial class Scenes
         var canvas = Ui("Canvas", null, 960, 540, 1920, 1080);
         StageCommon(canvas);
         ResultPanels(canvas);
+        ResultByCharacterView(canvas);
         foreach (var name in new[] { "GameManager", "GameManagerFree" })
         {
             var manager = Obj(name);

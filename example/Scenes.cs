@@ -13,7 +13,9 @@ public static partial class Scenes
         Engine.AddScene("Splash", Splash);
         Engine.AddScene("Title", Title);
         Engine.AddScene("Launch", Launch);
+        Engine.AddScene("LevelSelect", LevelSelect);
         Engine.AddScene("GamePlay", GamePlay);
+        Engine.AddScene("HighScore", HighScore);
     }
 
     static GameObject Obj(string name, GameObject parent = null, float x = 0, float y = 0, float z = 0)

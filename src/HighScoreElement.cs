@@ -57,8 +57,7 @@ public class HighScoreElement {
         } else if (highScoreCsv.mode == DefaultHighScoreCSV.ModeType.NORMAL) {
             modeString = "n";	
         } else if (highScoreCsv.mode == DefaultHighScoreCSV.ModeType.HARD) {
-            // HARD maps to "n", the same as NORMAL.
-            modeString = "n";	
+            modeString = "h";	
         }
         string lengthString = null;
         if (highScoreCsv.length == DefaultHighScoreCSV.LengthType.LENGTH_1) {

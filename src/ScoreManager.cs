@@ -374,9 +374,12 @@ public class ScoreManager : MonoBehaviour {
         }
     }
 
+    /// <summary>
+    /// Drops the merged list, so the next loadUserPrefHighScoreList reads the saved scores again.
+    /// </summary>
     public static void clearHighScoreList()
     {
-        highScoreList.Clear();
+        highScoreList = null;
     }
 
     public static int addDefaultHighScore(int score, string name, string stageName, string levelName, string year, string month, string day)

@@ -39,8 +39,9 @@ public class GamePlayTest : GameTest
         StartStage();
         Do("run 3");
         Assert.Equal(1, Block);
+        var manager = Manager;
         Do("press BackButton");
-        Assert.Equal(-1, Block);
+        Assert.Equal(-1, Field<CriAtomExPlayback>(manager, "playback").GetCurrentBlockIndex());
         Assert.True(Logged("[scene] LevelSelect"));
     }
 

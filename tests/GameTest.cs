@@ -43,6 +43,15 @@ public abstract class GameTest : IDisposable
         if (Directory.Exists(prefsFolder)) Directory.Delete(prefsFolder, true);
     }
 
+    /// <summary>Plays r_u_ready_easy_1 (or the stage already chosen) catching all six characters,
+    /// up to the results.</summary>
+    protected static void PlayWholeStage()
+    {
+        Engine.LoadScene("GamePlay");
+        Do("run 2.6", "tap key_0", "run 0.9", "click key_4", "run 0.9", "tap key_7");
+        Do("run 6.5", "tap key_14", "run 0.9", "tap key_18", "run 0.9", "tap key_10", "run 10.7");
+    }
+
     protected static void Do(params string[] commands) { foreach (var c in commands) Host.Do(c); }
 
     protected static T Get<T>(string name) where T : class { return Host.Find(name).GetComponent<T>(); }

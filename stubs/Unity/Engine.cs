@@ -62,6 +62,7 @@ namespace UnityEngine
         {
             if (!builders.ContainsKey(name)) { Output("[scene] " + name + " requested; this host has no such scene"); return; }
             UnloadScene();
+            requestedScene = null;
             CurrentScene = name;
             Output("[scene] " + name);
             loading = true;
