@@ -16,6 +16,7 @@ public static partial class Scenes
         Engine.AddScene("LevelSelect", LevelSelect);
         Engine.AddScene("GamePlay", GamePlay);
         Engine.AddScene("HighScore", HighScore);
+        Engine.AddScene("MidiSetup", MidiSetup);
     }
 
     static GameObject Obj(string name, GameObject parent = null, float x = 0, float y = 0, float z = 0)

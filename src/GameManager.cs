@@ -114,6 +114,7 @@ public class GameManager : GameManagerBase
         
         StageManager.Instance.SetupStage(this);
         InitKeyTouch();
+        InitKeyMidi();
         //ブロックインデックスCSV読み込み
         LoadBlockIndexCSV();
         //問題CSV読み込み
@@ -687,6 +688,7 @@ public class GameManager : GameManagerBase
     }
 
     private void OnDestroy() {
+        removeMidiCallBack();
     }
     
 }

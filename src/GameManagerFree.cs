@@ -99,6 +99,7 @@ public class GameManagerFree : GameManagerBase {
         }
         // 鍵盤の制御
         InitKeyTouch ();
+        InitKeyMidi ();
 
         // ボタンの制御
         GameObject canvasObject = GameObject.Find (CANVAS_OBJ_NAME);
@@ -430,5 +431,6 @@ public class GameManagerFree : GameManagerBase {
     }
 
     private void OnDestroy () {
+        removeMidiCallBack ();
     }
 }

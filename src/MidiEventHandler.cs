@@ -24,7 +24,7 @@ public class MidiEventHandler : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Only note-down events count, and the note is stored for SetupStage only.
+	/// Only note-down events count, and the note is stored for both stage kinds.
 	/// </summary>
 	void OnNoteEvent (bool noteDown, int note) {
 		if (noteDown) {
@@ -34,6 +34,7 @@ public class MidiEventHandler : MonoBehaviour {
 			textResultObject.GetComponent<UnityEngine.UI.Text>().text = "Got note:" + note.ToString ();
 			textDoneObject.SetActive(true);
 			SetupStage.midiDeviceLeftEnd = note;
+			StageManager.midiDeviceLeftEnd = note;
 
 			Debug.Log (note);
 		}
