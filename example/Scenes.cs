@@ -14,9 +14,11 @@ public static partial class Scenes
         Engine.AddScene("Title", Title);
         Engine.AddScene("Launch", Launch);
         Engine.AddScene("LevelSelect", LevelSelect);
-        Engine.AddScene("GamePlay", GamePlay);
+        Engine.AddScene("GamePlay", classic ? ClassicGamePlay : GamePlay);
         Engine.AddScene("HighScore", HighScore);
         Engine.AddScene("MidiSetup", MidiSetup);
+        Engine.AddScene("CharacterTest", () => { });
+        Engine.AddScene("ModeSelect", ModeSelect);
     }
 
     static GameObject Obj(string name, GameObject parent = null, float x = 0, float y = 0, float z = 0)

@@ -300,6 +300,7 @@ public class BLockPlayerFree : MonoBehaviour {
 
             setSequensePosAndLoopCount();
             checkCatchFreeFurusoma();
+            characterManager.GetComponent<CharacterManager>().updateFrusomas();
         }
     }
     public void stopBGM () {

@@ -576,6 +576,7 @@ public class BlockPlayer : MonoBehaviour {
 		functionByLoopCount ();
 		checkStartSlideIndicator ();
 		checkStartFurusoma ();
+		characterManager.GetComponent<CharacterManager> ().updateFrusomas ();
 		checkStartKeyColor ();
 
 		updating = false;

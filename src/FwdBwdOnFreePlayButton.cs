@@ -2,7 +2,8 @@ using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary>
-/// Pages the free play list forward or backward through GameManagerFree.
+/// Pages the free play list forward or backward through GameManagerFree, or BLockPlayerFree in the
+/// classic stage.
 /// </summary>
 public class FwdBwdOnFreePlayButton : MonoBehaviour {
     public FwdBwdDirection direction;
@@ -26,6 +27,13 @@ public class FwdBwdOnFreePlayButton : MonoBehaviour {
  
     protected virtual void onClicked()
     {
+        if (blockPlayerFreeObject != null) {
+            if (direction == FwdBwdDirection.Fwd) {
+                blockPlayerFreeObject.GetComponent<BLockPlayerFree>().setNextIndex();
+            } else {
+                blockPlayerFreeObject.GetComponent<BLockPlayerFree>().setBeforeIndex();
+            }
+        }
         if( gameManagerFreeObject == null) {
             return ;
         }

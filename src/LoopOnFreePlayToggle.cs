@@ -25,7 +25,10 @@ public class LoopOnFreePlayToggle : MonoBehaviour {
 	// Listenerで登録したメソッド
 	protected virtual void onValueChanged(bool value) {
 	
-		// Set from code rather than the inspector; until it is set, toggling does nothing.
+		// Set from code rather than the inspector; until one is set, toggling does nothing.
+		if (blockPlayerFreeObject != null) {
+			blockPlayerFreeObject.GetComponent<BLockPlayerFree>().looping=value;
+		}
 		if (gameManagerFreeObject == null) {return;}
 	
 		gameManagerFreeObject.GetComponent<GameManagerFree>().looping=value;

@@ -138,6 +138,13 @@ public class SetupStage : MonoBehaviour {
 			keyboardTopObject.GetComponent<KeyMidi> ().keySoundSource = keySoundSource;
 		}
 
+		// The chosen stage's player starts, and key presses are handed to it.
+		bgmObject [bgmIndex].SetActive (true);
+		keyboardTopObject.GetComponent<KeyTouch> ().blockPlayer = bgmObject [bgmIndex].GetComponent<BlockPlayer> ();
+		keyboardTopObject.GetComponent<KeyTouch> ().blockPlayerFree = bgmObject [bgmIndex].GetComponent<BLockPlayerFree> ();
+		keyboardTopObject.GetComponent<KeyMidi> ().blockPlayer = bgmObject [bgmIndex].GetComponent<BlockPlayer> ();
+		keyboardTopObject.GetComponent<KeyMidi> ().blockPlayerFree = bgmObject [bgmIndex].GetComponent<BLockPlayerFree> ();
+
 		// musicIndex also selects the dome material type.
 		domeTopObject.GetComponent<DomeMaterialSet>().setMaterial(musicIndex);
 		
