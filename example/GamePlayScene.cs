@@ -18,15 +18,11 @@ public static partial class Scenes
         return g;
     }
 
-    /// <summary>The keyboard: KeyboardTop with KeyColor and KeyTouch (disabled; its flags are
-    /// read), the keys' root with KeySlide, and the 24 keys key_0..key_23.</summary>
+    /// <summary>The keyboard: KeyboardTop, the keys' root with KeySlide, and the 24 keys
+    /// key_0..key_23.</summary>
     static GameObject Keyboard(GameObject parent)
     {
         var top = Obj("KeyboardTop", parent);
-        var color = top.AddComponent<KeyColor>();
-        color.materialList = new[] { "KeyThamb", "KeyIndex", "KeyMiddle", "KeyRing", "KeyLittle" }.Select(Mat).ToArray();
-        color.BPM = 102;
-        top.AddComponent<KeyTouch>().enabled = false;
         var root = Obj("Keys", top, 2, -4, 0);
         root.AddComponent<KeySlide>().slideTime = 0.5f;
         int white = 0;
@@ -99,6 +95,10 @@ public static partial class Scenes
     {
         MainCamera();
         var keyboard = Keyboard(null);
+        var color = keyboard.AddComponent<KeyColor>();
+        color.materialList = new[] { "KeyThamb", "KeyIndex", "KeyMiddle", "KeyRing", "KeyLittle" }.Select(Mat).ToArray();
+        color.BPM = 102;
+        keyboard.AddComponent<KeyTouch>().enabled = false;
 
         var sounds = Obj("CRIKeySound");
         sounds.AddComponent<CriAtomSource>();

@@ -112,7 +112,10 @@ public static class Host
             var image = g.GetComponent<Image>();
             if (image != null) s += " sprite=" + image.sprite?.name + " alpha=" + image.color.a.ToString("0.00", CultureInfo.InvariantCulture);
             var renderer = g.GetComponent<Renderer>();
-            if (renderer != null && renderer.material != null) s += " material=" + renderer.material.name;
+            if (renderer != null && renderer.material != null) s += " material=" + renderer.material.name + (renderer.material.textureOffset.magnitude > 0 ? " offset=" + renderer.material.textureOffset : "");
+            if (g.transform.localScale.x != 1 || g.transform.localScale.y != 1 || g.transform.localScale.z != 1) s += " scale=" + g.transform.localScale;
+            var r = g.transform.localRotation;
+            if (r.w < 0.99999f) s += string.Format(CultureInfo.InvariantCulture, " rot=({0:0.00}, {1:0.00}, {2:0.00}, {3:0.00})", r.x, r.y, r.z, r.w);
             var sound = g.GetComponent<AudioSource>();
             if (sound != null) s += " volume=" + sound.volume.ToString("0.00", CultureInfo.InvariantCulture);
             if (g.GetComponent<Animator>()?.stopped == true) s += " animator=stopped";

@@ -17,7 +17,7 @@ public static partial class Scenes
         Engine.AddScene("GamePlay", classic ? ClassicGamePlay : GamePlay);
         Engine.AddScene("HighScore", HighScore);
         Engine.AddScene("MidiSetup", MidiSetup);
-        Engine.AddScene("CharacterTest", () => { });
+        Engine.AddScene("CharacterTest", CharacterTest);
         Engine.AddScene("ModeSelect", ModeSelect);
     }
 
