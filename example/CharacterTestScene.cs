@@ -14,11 +14,7 @@ public static partial class Scenes
         var characters = Obj("CharacterManager");
         characters.AddComponent<CharacterManager>();
         characters.AddComponent<CharacterGenTest>();
-        var se = Obj("SE");
-        Sound(se, null);
-        se.AddComponent<SEPlayer>().sounds = new[] { "se_on_keyboard", "se_swipe", "se_zaxis" }.Select(AudioClip.Create).ToArray();
-        Sound(Obj("SEWarBeam"), "se_war_beam");
-        Sound(Obj("SEWarusomaStart"), "se_warusoma_start");
+        SoundEffects();
         var particles = Obj("ParticleManager").AddComponent<ParticleManager>();
         particles.fire1Objects = new GameObject[0];
         particles.warusomaTrail = Obj("WarusomaTrail", particles.gameObject);

@@ -81,6 +81,16 @@ public static partial class Scenes
         Resources.Register("Prefabs/Characters/WarusomaKuro", Engine.Template(WarusomaPrefab));
     }
 
+    /// <summary>The sound effect objects that MoveWarusoma finds.</summary>
+    static void SoundEffects()
+    {
+        var se = Obj("SE");
+        Sound(se, null);
+        se.AddComponent<SEPlayer>().sounds = new[] { "se_on_keyboard", "se_swipe", "se_zaxis" }.Select(AudioClip.Create).ToArray();
+        Sound(Obj("SEWarBeam"), "se_war_beam");
+        Sound(Obj("SEWarusomaStart"), "se_warusoma_start");
+    }
+
     static GameObject Digits(string name, GameObject parent, int count, float x, float y)
     {
         var g = Ui(name, parent, x, y, 60 * count, 80);
@@ -108,11 +118,7 @@ public static partial class Scenes
         var characters = Obj("CharacterManager");
         characters.AddComponent<CharacterManager>();
 
-        var se = Obj("SE");
-        Sound(se, null);
-        se.AddComponent<SEPlayer>().sounds = new[] { "se_on_keyboard", "se_swipe", "se_zaxis" }.Select(AudioClip.Create).ToArray();
-        Sound(Obj("SEWarBeam"), "se_war_beam");
-        Sound(Obj("SEWarusomaStart"), "se_warusoma_start");
+        SoundEffects();
 
         var particles = Obj("ParticleManager");
         var pm = particles.AddComponent<ParticleManager>();
