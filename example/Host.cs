@@ -50,7 +50,7 @@ public static class Host
         for (int i = 1; i <= steps; i++)
         {
             var at = new Vector2(p.x + dx * i / steps, p.y);
-            if (touch) Input.HostTouch(at, TouchPhase.Moved); else Input.HostMouse(true, at);
+            if (touch) Input.HostTouch(at, dx == 0 ? TouchPhase.Stationary : TouchPhase.Moved); else Input.HostMouse(true, at);
             Engine.Frame();
         }
         var end = new Vector2(p.x + dx, p.y);
