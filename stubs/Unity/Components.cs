@@ -111,9 +111,8 @@ namespace UnityEngine
     {
         public AudioClip clip;
         public float volume = 1;
-        public bool isPlaying { get; private set; }
-        public void Play() { isPlaying = true; Debug.Log("[sound] " + name + " plays " + clip?.name); }
-        public void Stop() { isPlaying = false; }
+        public void Play() { Debug.Log("[sound] " + name + " plays " + clip?.name); }
+        public void Stop() { }
         public void PlayOneShot(AudioClip sound) { Debug.Log("[sound] " + name + " plays " + sound?.name); }
     }
 

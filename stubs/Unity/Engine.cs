@@ -99,18 +99,6 @@ namespace UnityEngine
             if (inScene) objects.Add(g); else objects.Remove(g);
         }
 
-        internal static void DestroyTree(GameObject root)
-        {
-            foreach (var g in root.Tree().ToList())
-            {
-                foreach (var mb in g.components.OfType<MonoBehaviour>().ToList()) Send(mb, "OnDestroy");
-                StopCoroutines(g);
-                g.destroyed = true;
-                objects.Remove(g);
-            }
-            root.transform.parentTransform?.children.Remove(root.transform);
-        }
-
         internal static void AwakeTree(GameObject root)
         {
             foreach (var g in root.Tree()) if (g.activeInHierarchy) AwakeObject(g);

@@ -38,12 +38,6 @@ namespace UnityEngine
             Engine.AddTree(copy);
             return original is Component ? (Object)map[original] : copy;
         }
-
-        public static void Destroy(Object o)
-        {
-            if (o is GameObject g) Engine.DestroyTree(g);
-            else if (o is Component c) { c.gameObject.components.Remove(c); c.destroyed = true; }
-        }
     }
 
     public class Component : Object
@@ -95,7 +89,6 @@ namespace UnityEngine
         internal bool inScene;
         Transform trans;
 
-        public GameObject() : this("New Game Object") { }
         public GameObject(string name)
         {
             this.name = name;
@@ -229,7 +222,6 @@ namespace UnityEngine
 
         /// <summary>Finds a direct child by name, active or not.</summary>
         public Transform FindChild(string name) { return children.FirstOrDefault(c => c.gameObject.name == name); }
-        public Transform Find(string name) { return FindChild(name); }
 
         public void Rotate(float x, float y, float z) { localRotation = localRotation * Quaternion.Euler(x, y, z); }
         public void LookAt(Vector3 target, Vector3 up) { rotation = Quaternion.LookRotation(target - position, up); }

@@ -58,7 +58,6 @@ namespace UnityEngine
     public static class Application
     {
         public static SystemLanguage systemLanguage = SystemLanguage.English;
-        public static string dataPath = AppContext.BaseDirectory;
         public static void LoadLevel(string name) { Engine.RequestScene(name); }
         public static void LoadLevel(int index) { Engine.RequestScene(index); }
     }
