@@ -17,17 +17,7 @@ public static partial class Scenes
         var canvas = Ui("Canvas", null, 960, 540, 1920, 1080);
         var keyboard = StageCommon(canvas);
         ResultPanels(canvas);
-        foreach (var name in new[] { "ButtonFwdOnFreePlay", "ButtonBwdOnFreePlay" })
-        {
-            var b = Img(name, canvas, name, name.Contains("Fwd") ? 1700 : 1500, 100, 150, 100);
-            Btn(b);
-            b.AddComponent<FwdBwdOnFreePlayButton>().direction = name.Contains("Fwd") ? FwdBwdOnFreePlayButton.FwdBwdDirection.Fwd : FwdBwdOnFreePlayButton.FwdBwdDirection.Bwd;
-            b.SetActive(false);
-        }
-        var loop = Img("ToggleLoopOnFreePlay", canvas, "loop", 1300, 100, 150, 100);
-        loop.AddComponent<Toggle>();
-        loop.AddComponent<LoopOnFreePlayToggle>();
-        loop.SetActive(false);
+        FreePlayControls(canvas);
 
         keyboard.GetComponent<KeyTouch>().enabled = true;
         keyboard.GetComponent<KeyTouch>().charactorManagerObject = GameObject.Find("CharacterManager");

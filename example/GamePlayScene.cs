@@ -244,6 +244,22 @@ public static partial class Scenes
         resultTop.SetActive(false);
     }
 
+    /// <summary>The free play buttons and loop toggle, hidden until a free stage shows them.</summary>
+    static void FreePlayControls(GameObject canvas)
+    {
+        foreach (var (name, dir) in new[] { ("ButtonFwdOnFreePlay", FwdBwdOnFreePlayButton.FwdBwdDirection.Fwd), ("ButtonBwdOnFreePlay", FwdBwdOnFreePlayButton.FwdBwdDirection.Bwd) })
+        {
+            var b = Img(name, canvas, name, dir == FwdBwdOnFreePlayButton.FwdBwdDirection.Fwd ? 1700 : 1500, 100, 150, 100);
+            Btn(b);
+            b.AddComponent<FwdBwdOnFreePlayButton>().direction = dir;
+            b.SetActive(false);
+        }
+        var loop = Img("ToggleLoopOnFreePlay", canvas, "loop", 1300, 100, 150, 100);
+        loop.AddComponent<Toggle>();
+        loop.AddComponent<LoopOnFreePlayToggle>();
+        loop.SetActive(false);
+    }
+
     static void GamePlay()
     {
         var canvas = Ui("Canvas", null, 960, 540, 1920, 1080);
@@ -256,16 +272,6 @@ public static partial class Scenes
             manager.AddComponent<CriAtomSource>();
             if (name == "GameManager") manager.AddComponent<GameManager>(); else manager.AddComponent<GameManagerFree>();
         }
-        foreach (var (name, dir) in new[] { ("ButtonFwdOnFreePlay", FwdBwdOnFreePlayButton.FwdBwdDirection.Fwd), ("ButtonBwdOnFreePlay", FwdBwdOnFreePlayButton.FwdBwdDirection.Bwd) })
-        {
-            var b = Img(name, canvas, name, dir == FwdBwdOnFreePlayButton.FwdBwdDirection.Fwd ? 1700 : 1500, 100, 150, 100);
-            Btn(b);
-            b.AddComponent<FwdBwdOnFreePlayButton>().direction = dir;
-            b.SetActive(false);
-        }
-        var loop = Img("ToggleLoopOnFreePlay", canvas, "loop", 1300, 100, 150, 100);
-        loop.AddComponent<Toggle>();
-        loop.AddComponent<LoopOnFreePlayToggle>();
-        loop.SetActive(false);
+        FreePlayControls(canvas);
     }
 }
