@@ -10,9 +10,7 @@ public static partial class Scenes
     {
         MainCamera();
         var canvas = Ui("Canvas", null, 960, 540, 1920, 1080);
-        RegisterCharacterPrefabs();
-        var characters = Obj("CharacterManager");
-        characters.AddComponent<CharacterManager>();
+        var characters = CharacterManagerObject();
         characters.AddComponent<CharacterGenTest>();
         SoundEffects();
         var particles = Obj("ParticleManager").AddComponent<ParticleManager>();
@@ -31,7 +29,7 @@ public static partial class Scenes
         SceneButton<CatchTestButton>("CatchTestButton", canvas, 200, 1000).GetComponent<CatchTestButton>().gameObjects = testCharacters;
         var warusoma = SceneButton<WarusomaButton>("WarusomaButton", canvas, 500, 1000).GetComponent<WarusomaButton>();
         warusoma.characterManager = characters;
-        warusoma.targetPos = new Vector3(4, 0, 3);
+        warusoma.targetPos = WarusomaLandingRight;
         var move = SceneButton<StartMoveTestButton>("StartMoveTestButton", canvas, 800, 1000);
         move.GetComponent<StartMoveTestButton>().testObject = testCharacters[0];
         var slider = Ui("SlideCountSlider", canvas, 1100, 1000, 300, 40);

@@ -81,6 +81,21 @@ public static partial class Scenes
         Resources.Register("Prefabs/Characters/WarusomaKuro", Engine.Template(WarusomaPrefab));
     }
 
+    /// <summary>The warusoma lands on the keys (y -4), in front of them on the camera's ray.</summary>
+    static readonly Vector3 WarusomaLandingLeft = new Vector3(-4, -4, -1), WarusomaLandingRight = new Vector3(4, -4, -1);
+
+    /// <summary>CharacterManager, with the character prefabs registered and the warusoma's
+    /// landing spots over the keyboard.</summary>
+    static GameObject CharacterManagerObject()
+    {
+        RegisterCharacterPrefabs();
+        var characters = Obj("CharacterManager");
+        var manager = characters.AddComponent<CharacterManager>();
+        manager.mwTargetPosLeft = WarusomaLandingLeft;
+        manager.mwTargetPosRight = WarusomaLandingRight;
+        return characters;
+    }
+
     /// <summary>The sound effect objects that MoveWarusoma finds.</summary>
     static void SoundEffects()
     {
@@ -114,9 +129,7 @@ public static partial class Scenes
         sounds.AddComponent<CriAtomSource>();
         sounds.AddComponent<CRIKeySound>();
 
-        RegisterCharacterPrefabs();
-        var characters = Obj("CharacterManager");
-        characters.AddComponent<CharacterManager>();
+        var characters = CharacterManagerObject();
 
         SoundEffects();
 

@@ -76,6 +76,14 @@ public static class Host
             case "press": Find(arg).GetComponent<Button>().onClick.Invoke(); Engine.Frame(); break;
             case "toggle": Find(arg).GetComponent<Toggle>().isOn = w[2] == "on"; Engine.Frame(); break;
             case "type": Find(arg).GetComponent<InputField>().text = string.Join(" ", w.Skip(2)); Engine.Frame(); break;
+            case "slider": Find(arg).GetComponent<Slider>().value = float.Parse(w[2], CultureInfo.InvariantCulture); Engine.Frame(); break;
+            case "scroll":
+                var content = (RectTransform)Find(arg).transform.GetChild(0);
+                content.anchoredPosition = new Vector2(content.anchoredPosition.x + float.Parse(w[2], CultureInfo.InvariantCulture), content.anchoredPosition.y);
+                Engine.Frame();
+                break;
+            case "language": Application.systemLanguage = (SystemLanguage)Enum.Parse(typeof(SystemLanguage), arg, true); break;
+            case "screen": Screen.width = int.Parse(arg); Screen.height = int.Parse(w[2]); break;
             case "midi":
                 if (arg == "connect") MIDI.HostPlugIn();
                 else MIDI.HostNote(arg == "on", int.Parse(w[2]));

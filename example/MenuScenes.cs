@@ -95,9 +95,10 @@ public static partial class Scenes
         SceneButton<SceneChangeButton>("BackButton", canvas, 100, 1000).GetComponent<SceneChangeButton>().sceneName = "LevelSelect";
     }
 
+    /// <summary>In QuestionCSV.characterTypeIndex's order: pitch, finger, then Sharp, Normal, Flat.</summary>
     static Sprite[] ResultCharaSprites()
     {
-        return Fingers.SelectMany(f => new[] { 0, 1 }.SelectMany(p => Shifts.Select(s => Sprite.Create("result_" + f + p + s)))).ToArray();
+        return new[] { 0, 1 }.SelectMany(p => Fingers.SelectMany(f => Enumerable.Reverse(Shifts).Select(s => Sprite.Create("result_" + f + p + s)))).ToArray();
     }
 
     /// <summary>The result view by character (its 30 tiles scroll by drag), kept in GamePlay's

@@ -24,7 +24,7 @@ public class CharacterTestSceneTest : GameTest
         Do("press WarusomaButton", "run 5");
         Assert.Equal(MoveWarusoma.MOVE_MODE_FRONT, warusoma.GetComponent<MoveWarusoma>().moveMode);
         Assert.Equal(4f, warusoma.transform.position.x, 1);
-        Get<Slider>("SlideCountSlider").value = 4.7f;
+        Do("slider SlideCountSlider 4.7");
         Assert.Equal(4, Get<StartMoveTestButton>("StartMoveTestButton").slide);
         Do("press StartMoveTestButton", "press CatchTestButton");
         Assert.Equal(MoveFurusoma.MoveMode.CATCHED, Get<MoveFurusoma>("TestCharacter1").moveMode);
@@ -81,8 +81,7 @@ public class CharacterTestSceneTest : GameTest
     [Fact]
     public void TheSceneryAndLayoutHelpersAnimateAndPlace()
     {
-        Screen.width = 1080;
-        Screen.height = 1080;
+        Do("screen 1080 1080");
         Host.Start(scene: "Launch");
         Do("run 0.5");
         var hands = Host.Find("RobotHands").transform.localRotation;
@@ -96,8 +95,7 @@ public class CharacterTestSceneTest : GameTest
         Assert.NotEqual(planet, Host.Find("Planet").transform.position.y);
         Assert.NotEqual(sky.x, Get<Renderer>("Sky").material.textureOffset.x);
 
-        Screen.width = 1920;
-        Do("scene CharacterTest", "run 0.2");
+        Do("screen 1920 1080", "scene CharacterTest", "run 0.2");
         var eye = Get<Renderer>("Eye");
         var body = Host.Find("Body").transform;
         Material before = eye.material;
@@ -129,13 +127,11 @@ public class CharacterTestSceneTest : GameTest
     [Fact]
     public void ThePillarboxScalesByHeight()
     {
-        Screen.width = 2400;
-        Screen.height = 1080;
+        Do("screen 2400 1080");
         Host.Start(scene: "Launch");
         Do("run 0.1");
         Assert.Equal(new Vector2(600, 200), Get<RectTransform>("LaunchLogo").sizeDelta);
-        Screen.height = 540;
-        Do("scene Launch", "run 0.1");
+        Do("screen 2400 540", "scene Launch", "run 0.1");
         Assert.Equal(new Vector2(300, 100), Get<RectTransform>("LaunchLogo").sizeDelta);
     }
 

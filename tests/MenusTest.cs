@@ -21,7 +21,7 @@ public class MenusTest : GameTest
         PlayerPrefs.SetInt("played_r_u_ready_easy_1_1", 1);
         PlayerPrefs.SetFloat("ac_r_u_ready_easy_1_1", 0.9f);
         StageManager.modeIndex = 1;
-        Application.systemLanguage = SystemLanguage.Japanese;
+        Do("language Japanese");
         Host.Start(scene: "LevelSelect");
         Do("run 0.1");
         Assert.Equal(12, StageCount);
@@ -33,8 +33,7 @@ public class MenusTest : GameTest
         Do("press TutorialButton", "run 0.1");
         Assert.Equal("tutorial_ja0", Sprite("TutorialText0"));
         Assert.Equal("dot_dark", Sprite("PageDot0"));
-        Get<RectTransform>("TutorialContent").anchoredPosition = new Vector2(0, 0);
-        Do("run 0.1");
+        Do("scroll TutorialScrollView -3840");
         Assert.Equal("dot_dark", Sprite("PageDot2"));
         Assert.Equal("dot_light", Sprite("PageDot0"));
         Do("press TutorialCloseButton");
@@ -110,7 +109,8 @@ public class MenusTest : GameTest
     {
         Host.Start(scene: "GamePlay");
         PlayWholeStage();
-        Assert.Equal(6, Engine.SceneObjects().Count(g => g.name == "ResultChara(Clone)"));
+        Assert.Equal(new[] { "result_Thumb0Flat", "result_Thumb0Normal", "result_Middle0Normal", "result_Little0Normal", "result_Index1Normal", "result_Ring1Sharp" },
+            Engine.SceneObjects().Where(g => g.name == "ResultChara(Clone)").Select(g => g.GetComponent<Image>().sprite.name));
         Assert.Equal("count1", Sprite("ResultCount(Clone)"));
         int total = ScoreManager.totalScore;
         Assert.Equal("num" + total / 100 % 10, Sprite("ResultTotalScoreDigit2"));

@@ -14,8 +14,10 @@ public class WarusomaTest : GameTest
         Do("run 2.5");
     }
 
+    static int KeyCues { get { return Host.Lines.Count(l => l.StartsWith("[cue] wurlitzer/")); } }
+
     [Fact]
-    public void SwipesCountTheWarusomaDownUntilItRunsAway()
+    public void SwipesCountTheWarusomaDownUntilItRunsAwayAndItCoversTheKeysUnderIt()
     {
         PlayCountManager.setCount(10);
         StageWithWarusoma();
@@ -27,8 +29,14 @@ public class WarusomaTest : GameTest
         int remain = Warusoma.getSwipeRemain();
         Assert.InRange(remain, 3, 6);
         Assert.Equal("Materials/WarusomaSwipe/WarusomaSwipeCounter" + remain, Get<Renderer>("PlaneWarusomaSwipeCounter").material.name);
+        float x = Warusoma.transform.position.x;
+        var byDistance = Enumerable.Range(0, 24).Select(i => "key_" + i).OrderBy(k => System.Math.Abs(Host.Find(k).transform.position.x - x)).ToList();
+        string covered = byDistance.First();
+        int cues = KeyCues, score = ScoreManager.totalScore;
+        Do("tap " + covered, "click " + covered);
+        Assert.Equal((cues, score), (KeyCues, ScoreManager.totalScore));
 
-        Do("swipe waruBodyB 150", "swipe key_0 300");
+        Do("swipe waruBodyB 150", "swipe " + byDistance.Last() + " 300");
         Assert.Equal(remain, Warusoma.getSwipeRemain());
         Do("swipe waruBodyB 300 touch");
         Assert.Equal(remain - 1, Warusoma.getSwipeRemain());
@@ -38,6 +46,9 @@ public class WarusomaTest : GameTest
         Assert.False(Active("PlaneWarusomaSwipeCounter"));
         Do("run 2.1");
         Assert.False(Warusoma.gameObject.activeSelf);
+        cues = KeyCues;
+        Do("tap " + covered);
+        Assert.Equal(cues + 1, KeyCues);
     }
 
     [Fact]
