@@ -18,8 +18,9 @@ public class MidiEventHandler : MonoBehaviour {
 
 	public void createMidiObject(){
 		gameObject.GetComponent<MIDIManager>().createMidiObject ();
-		// Subscribes once the MIDI object exists; OnDestroy removes the handler so a destroyed
-		// object is not called.
+		// Subscribes once the MIDI object exists, once however often this is called; OnDestroy
+		// removes the handler so a destroyed object is not called.
+		MIDI.noteEvent -= OnNoteEvent;
 		MIDI.noteEvent += OnNoteEvent;
 	}
 

@@ -7,7 +7,7 @@ public class MidiTest : GameTest
     static float KeyDepth(int index) { return Host.Find("key_" + index).transform.localPosition.z; }
 
     [Fact]
-    public void SetupStoresTheKeyPressedAsTheLeftEndForBothStageKinds()
+    public void SetupStoresTheKeyPressedAsTheLeftEndForBothStageKindsAndLeavesNoHandlerBehind()
     {
         Host.Start(scene: "MidiSetup");
         Do("run 0.1", "press ScanMidiDeviceButton");
@@ -19,7 +19,9 @@ public class MidiTest : GameTest
         Assert.False(Active("SetupMidiButton") || Active("ScanMidiDeviceButton"));
         Do("midi on 48");
         Assert.Equal("Got note:48", Get<UnityEngine.UI.Text>("TextResult").text);
+        Do("scene GamePlay", "run 3", "midi on 60", "midi off 60", "scene GamePlay", "run 3", "midi on 60");
         Assert.Equal((48, 48), (SetupStage.midiDeviceLeftEnd, StageManager.midiDeviceLeftEnd));
+        Assert.True(KeyDepth(12) < 0);
     }
 
     static void StageWithKeyboard(int leftEnd)
