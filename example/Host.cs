@@ -83,6 +83,7 @@ public static class Host
                 Engine.Frame();
                 break;
             case "language": Application.systemLanguage = (SystemLanguage)Enum.Parse(typeof(SystemLanguage), arg, true); break;
+            case "platform": Application.platform = (RuntimePlatform)Enum.Parse(typeof(RuntimePlatform), arg, true); break;
             case "screen": Screen.width = int.Parse(arg); Screen.height = int.Parse(w[2]); break;
             case "midi":
                 if (arg == "connect") MIDI.HostPlugIn();

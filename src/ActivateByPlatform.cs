@@ -10,8 +10,8 @@ public class ActivateByPlatform : MonoBehaviour
 	// Use this for initialization
 	void Start () 
 	{
-	     // Only the Android flag is checked; iOS has no effect on whether the object stays active.
-	     if (Android) {
+	     // The object stays active only on a platform whose flag is set.
+	     if ((Android && Application.platform == RuntimePlatform.Android) || (iOS && Application.platform == RuntimePlatform.IPhonePlayer)) {
 		     this.gameObject.SetActive(true);        
 	     } else {
 	         this.gameObject.SetActive(false);

@@ -244,11 +244,9 @@ public class AddLevelSelectMenu : MonoBehaviour
 			if (stageNo > 0) {
 				x += stageNo * hMargine;
 			}
-			// Shifts from a left-edge origin to a centred one and to the column's middle;
-			// hSideMargine is added a second time here.
+			// Shifts from a left-edge origin to a centred one and to the column's middle.
 			x -= contentsWidth * 0.5f;
 			x += elementWidth * 0.5f;
-			x += hSideMargine;
 			addBaseImage(levelName, splitedName[0], splitedName[1], x);
 			addLengthImage(levelName, splitedName[1], splitedName[2], x);
 			addButtons(levelName, splitedName[0], splitedName[1], splitedName[2], x);

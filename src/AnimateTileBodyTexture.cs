@@ -26,9 +26,9 @@ public class AnimateTileBodyTexture : MonoBehaviour {
 		
 		// uvの指定
 		offsetArray = new Vector2[6]; 
-		// The x index is ii/3 and the y index is ii/2, so ii=4 gives offset (0.5, 2/3).
+		// The x index is ii%2 and the y index is ii/2, so ii=4 gives offset (0, 2/3).
 		for( int ii = 0; ii < 6; ii++ ) {
-			offsetArray[ii].x = uArray[ii/3]; // u座標の値を取り出す
+			offsetArray[ii].x = uArray[ii%2]; // u座標の値を取り出す
 			offsetArray[ii].y = vArray[ii/2]; // v座標の値を取り出す
 		}
 		

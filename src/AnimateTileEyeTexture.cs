@@ -72,7 +72,6 @@ public class AnimateTileEyeTexture : MonoBehaviour {
 			// The rotation depends on deltaTime, so the spin speed does not change with the frame
 			// rate.
 			rot = Time.deltaTime * rotSpeed * 10;
-			this.transform.Rotate( 0,rot + 1.5f,0 );
 			this.transform.Rotate( 0,rot,0 );
 		}else {
 			// Otherwise the rotation is held at -90 degrees about x instead of spinning.

@@ -40,7 +40,7 @@ public class AnimateTileHairTexture : MonoBehaviour {
 		// uvの指定
 		offsetArray = new Vector2[6]; 
 		for( int ii = 0; ii < 6; ii++ ) {
-			offsetArray[ii].x = uArray[ii/3]; // u座標の値を取り出す
+			offsetArray[ii].x = uArray[ii%2]; // u座標の値を取り出す
 			offsetArray[ii].y = vArray[ii/2]; // v座標の値を取り出す
 		}
 		

@@ -252,6 +252,8 @@ public class BLockPlayerFree : MonoBehaviour {
 
     private void blockIndexChanged() {
         loopCount = 0;
+        // A jump back to an earlier block drops the sequence position; that is not a loop.
+        lastSequencePos = -1;
         LoopCountDispObject.GetComponent<LoopCountDisp>().dispNumber(loopCount + 1);
         spawnFurusoma();
         moveDome();

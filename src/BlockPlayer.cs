@@ -114,7 +114,7 @@ public class BlockPlayer : MonoBehaviour {
 	{
 		questionListCount = 0;
 		questionList = new List<QuestionCSV> ();
-		if (questionCsvFileName == null) {
+		if (string.IsNullOrEmpty(questionCsvFileName)) {
 			return;
 		}
 		TextAsset csv = Resources.Load (questionCsvFileName) as TextAsset;
@@ -588,7 +588,9 @@ public class BlockPlayer : MonoBehaviour {
 		GUI.Label(questionRects[0], name );
 		for (int i = 0; i < currentQuestionList.Count; i++) {
 			string s = currentQuestionList[i].dumpString();
-			GUI.Label(questionRects[i+1], s );
+			if (i + 1 < questionRects.Length) {
+				GUI.Label(questionRects[i+1], s );
+			}
 		}
 		// キータッチ検出
 		for (int i = 0; i < keyPushString.Count; i++) {

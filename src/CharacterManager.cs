@@ -27,7 +27,7 @@ public class CharacterManager : MonoBehaviour {
 
 	public static int CM_SHIFT_FLAT = 0;
 	public static int CM_SHIFT_NORMAL = 1;
-	public static int CM_SHIFT_SHARP = 1;
+	public static int CM_SHIFT_SHARP = 2;
 
 	public static int CM_WARU_BLACK = 1;
 	public static int CM_WARU_VIOLET = 0;

@@ -204,11 +204,10 @@ public class HighScoreLineManager : MonoBehaviour {
 		hsLine.setTexts(lineName,level);
 
 		Sprite stageNameSprite=null;
-		// IndexOf > 0 skips a name that starts with the key, so the key must appear after the
-		// first character; no match leaves the stage sprite null.
-		if (stageName.IndexOf("aomori")>0) {
+		// No match leaves the stage sprite null.
+		if (stageName.IndexOf("aomori")>=0) {
 			stageNameSprite=StageNameSprits[0];	
-		} else if (stageName.IndexOf("tokyo")>0) {
+		} else if (stageName.IndexOf("tokyo")>=0) {
 			stageNameSprite=StageNameSprits[1];	
 		}
 		hsLine.setStageImage(stageNameSprite);
@@ -317,8 +316,8 @@ public class HighScoreOkButton : MonoBehaviour {
     {
 
         string chkName = highScoreNameInput.GetComponent<InputField>().text;
-        // Only the null case is checked; an empty name falls through and is saved.
-        if (chkName == null)
+        // An empty name is not saved; the field asks for one instead.
+        if (string.IsNullOrEmpty(chkName))
         {
             highScoreNameInput.GetComponent<InputField>().text = "Input Your Name";
             return;

@@ -55,8 +55,7 @@ public class ImageFader : MonoBehaviour {
 		while (i < 1) {
 			i += step * Time.deltaTime;
 			
-			// Alpha is halved, so the image peaks at 0.5 opacity instead of fully opaque.
-			float alpha = Mathf.Lerp(start, end, i)*0.5f;
+			float alpha = Mathf.Lerp(start, end, i);
 			
 			GetComponent<Image> ().color = new Vector4 (1f, 1f, 1f, alpha);
 			

@@ -70,8 +70,8 @@ public class KeyColor : MonoBehaviour
 
     
     /// <summary>
-    /// Keys missing from KeyObjectList are skipped, so keyList and originalKeyMaterialList can be
-    /// shorter than 24 and then do not line up with key indices.
+    /// A key missing from KeyObjectList gets a null entry, so keyList and originalKeyMaterialList
+    /// line up with key indices.
     /// </summary>
     void Start()
     {
@@ -87,6 +87,11 @@ public class KeyColor : MonoBehaviour
 
                 // マテリアルの初期化
                 originalKeyMaterialList.Add( keyObj.GetComponent<Renderer>().material );
+            }
+            else
+            {
+                keyList.Add(null);
+                originalKeyMaterialList.Add(null);
             }
         }
         

@@ -162,7 +162,7 @@ public class MoveFurusoma : MonoBehaviour {
 				visible = false;
 				moveMode = MoveMode.AT_FRONT;
 			}
-			// catchUpVec spans the whole rise, so over catchedUpTime of one beat it covers the
+			// catchUpVec is the rise per second, so over catchedUpTime of one beat it covers the
 			// distance once.
 			currentPosOnLine += catchUpVec * Time.deltaTime;
 			swingAngle += swingSpeed * Time.deltaTime * Mathf.PI * 2.0f;
@@ -262,6 +262,7 @@ public class MoveFurusoma : MonoBehaviour {
 			catchedUpY,
 			currentPosOnLine.z);
 		catchUpVec = catchedUpPos - currentPosOnLine;
+		catchUpVec *= 1.0f / catchedUpTime;
 		swingAngle = 0.0f;
 		initialized = true;
 	}

@@ -164,7 +164,6 @@ public class MoveWarusoma : MonoBehaviour {
 					int dir = Random.Range (0, 2);
 					SEWarBeamObject.GetComponent<AudioSource>().Stop ();
 					runAwayStart (dir);
-					particleManagerObject.GetComponent<ParticleManager>().startWarusomaHit (this.gameObject);
 				}
 			}
 			break;

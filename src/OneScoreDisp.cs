@@ -91,6 +91,8 @@ public class OneScoreDisp : MonoBehaviour {
 		// The tens digit is always shown, so 5 appears as +05.
 		if (digit100>0) {
 			plus100Object .SetActive(true);
+		} else {
+			plus100Object .SetActive(false);
 		}
 		plus10Object  .SetActive(true);
 		plus1Object   .SetActive(true);

@@ -25,8 +25,9 @@ public class PlayCountCountInputField : MonoBehaviour {
 		
 		Debug.Log(gameObject.GetComponent <InputField> ().text);
 		
-		// Throws on empty or non-numeric text, so clearing the field raises an error on each edit.
-		int count=int.Parse( gameObject.GetComponent <InputField> ().text );
+		// Empty or non-numeric text leaves the count as it is.
+		int count;
+		if (!int.TryParse( gameObject.GetComponent <InputField> ().text, out count )) return;
 
 		PlayCountManager.setCount(count);
 	}

@@ -52,13 +52,13 @@ public class ResultByCharacter
         posAndSizeToInstanciatedObject(characterImage, x, y, screenScale, originalWidth, originalHeight);
 
         // ばつ表示の生成
-        posAndSizeToInstanciatedObject(crossImage, x + 274*screenScale, y + 36*screenScale, screenScale, originalWidth, originalHeight);
+        posAndSizeToInstanciatedObject(crossImage, x + 274, y + 36, screenScale, originalWidth, originalHeight);
 
         // 十の位の生成
-        posAndSizeToInstanciatedObject(number10Image, x + 434*screenScale, y, screenScale, originalWidth, originalHeight);
+        posAndSizeToInstanciatedObject(number10Image, x + 434, y, screenScale, originalWidth, originalHeight);
 
         // 一の位の生成
-        posAndSizeToInstanciatedObject(number1Image, x + 594*screenScale, y, screenScale, originalWidth, originalHeight);
+        posAndSizeToInstanciatedObject(number1Image, x + 594, y, screenScale, originalWidth, originalHeight);
     }
 
     private void setPosToRectTransform(GameObject target, float xPos, float yPos)
@@ -112,14 +112,12 @@ public class ResultByCharacter
 
     /// <summary>
     /// A null tens sprite means a one-digit count: the ones digit is drawn in the tens slot and the
-    /// ones image is hidden.
+    /// ones image is hidden until a two-digit count shows it again.
     /// </summary>
     public void setNumberSprite(Sprite digit10Sprite, Sprite digit1Sprite)
     {
         if (digit10Sprite == null) // 0の場合
         {
-            // Once hidden it is never shown again here, so a later two-digit count leaves the ones
-            // image inactive.
             number1Image.SetActive(false);
             number10Image.GetComponent<Image>().sprite = digit1Sprite;
         }
@@ -127,6 +125,7 @@ public class ResultByCharacter
         {
             number10Image.GetComponent<Image>().sprite = digit10Sprite;
             number1Image.GetComponent<Image>().sprite = digit1Sprite;
+            number1Image.SetActive(true);
         }
     }
 }

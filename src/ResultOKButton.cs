@@ -28,7 +28,7 @@ public class ResultOKButton : MonoBehaviour
         int lowestHighScore = ScoreManager.getMinScoreInHighScoreList();
 
         // ScoreManagerのハイスコアリストとPlayerPrefsの保存されていたハイスコアリストをマージする
-        int lowestScoreInMarged = ScoreManager.margeHighScoreList();
+        int lowestScoreInMarged = ScoreManager.getElement(ScoreManager.margeHighScoreList() - 1).score;
 
         Debug.Log(ScoreManager.totalScore);
 
@@ -37,8 +37,9 @@ public class ResultOKButton : MonoBehaviour
 
         // 判定
         int highScore = 0;
-        // Strictly greater, so a score equal to the lowest high score does not qualify.
-        if (ScoreManager.totalScore > lowestHighScore)
+        // Strictly greater, so a score equal to the lowest score in the merged table does not
+        // qualify.
+        if (ScoreManager.totalScore > lowestScoreInMarged)
         {
             isHighScore = true;
             highScore = ScoreManager.totalScore;

@@ -260,9 +260,8 @@ public class ScoreManager : MonoBehaviour {
         // Assumes the default CSV yields at least one row; both lists are sorted descending, so
         // the last entry is the lowest.
         int score_def = ScoreManager.defaultHighScoreList[ScoreManager.defaultHighScoreList.Count-1].score;
-        int score_up = 0;
-        // With no saved user scores the user side counts as 0, so the result is then always 0 or
-        // less.
+        // With no saved user scores the lowest default score is the result.
+        int score_up = score_def;
         if (userPrefHighScoreList.Count > 0) 
         {
             score_up = userPrefHighScoreList[userPrefHighScoreList.Count - 1].score;

@@ -25,7 +25,6 @@ public class SplashImage : MonoBehaviour
         // フェードイン
         yield return StartCoroutine(FadeGUITexture(fadeTime, Fade.In));
 
-        // Forces full opacity after a fade-in that itself ends at half alpha.
         gameObject.GetComponent<Image>().color = new Vector4(1, 1, 1, 1); // 非透明化
 
         // 3秒待機
@@ -74,7 +73,7 @@ public class SplashImage : MonoBehaviour
             i += step * Time.deltaTime;
 
             // 始点から終点まで滑らかに変化させる
-            float alpha = Mathf.Lerp(start, end, i) * 0.5f;
+            float alpha = Mathf.Lerp(start, end, i);
             gameObject.GetComponent<Image>().color = new Vector4(1, 1, 1, alpha);
 
             yield return new WaitForEndOfFrame();

@@ -41,7 +41,7 @@ public class TapToNextScene : MonoBehaviour
             }
 
             // マウスの左クリックを押したら、シーン遷移へ移行
-            if (Input.GetMouseButtonDown(0))
+            if (!changeing && Input.GetMouseButtonDown(0))
             {
                 StartCoroutine("ToNextStage");
                 changeing = true;

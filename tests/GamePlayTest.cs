@@ -1,3 +1,4 @@
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -16,11 +17,16 @@ public class GamePlayTest : GameTest
     public void AStagePlayedByTapsEndsWithTheResultsAndSavesTheAchievement()
     {
         StartStage();
-        Do("run 2.5", "tap key_0");
+        Do("run 0.85");
+        Assert.True(Get<UnityEngine.UI.Image>("ImageGameStart").color.a > 0.8f);
+        Do("run 1.65", "tap key_0");
         Assert.True(Logged("[cue] wurlitzer/wurlitzer_C3"));
         Assert.True(Active("Fire1_0"));
         Assert.Equal("num1", Sprite("OneScore100"));
-        Do("run 0.9", "click key_4", "run 0.5");
+        var caught = Engine.SceneObjects().Single(g => g.activeSelf && g.GetComponent<MoveFurusoma>()?.moveMode == MoveFurusoma.MoveMode.CATCHED);
+        Do("run 0.55");
+        Assert.True(caught.transform.position.y > 13);
+        Do("run 0.35", "click key_4", "run 0.5");
         Assert.True(Host.Find("KeySlideButtonToRight").transform.localScale.x > 1);
         Do("run 0.4", "tap key_7");
         Do("run 6.5", "tap key_14", "run 0.9", "tap key_18", "run 0.9", "tap key_10");

@@ -35,6 +35,7 @@ public abstract class GameTest : IDisposable
         Screen.width = 1920;
         Screen.height = 1080;
         Application.systemLanguage = SystemLanguage.English;
+        Application.platform = RuntimePlatform.Android;
         Host.Lines.Clear();
     }
 

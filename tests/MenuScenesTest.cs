@@ -11,9 +11,11 @@ public class MenuScenesTest : GameTest
         Host.Run(1.2f);
         float rising = Get<Image>("SplashImage").color.a;
         Host.Run(1.0f);
-        Assert.True(rising > 0 && rising < 0.5f);
+        Assert.True(rising > 0.5f && rising < 1);
         Assert.Equal(1f, Get<Image>("SplashImage").color.a);
-        Host.Run(3.2f);
+        Host.Run(2.4f);
+        Assert.True(Get<Image>("SplashImage").color.a > 0.8f);
+        Host.Run(0.8f);
         Assert.True(Get<Image>("SplashImage").color.a < 0.2f);
         Host.Run(0.5f);
         Assert.Equal("Title", Engine.CurrentScene);

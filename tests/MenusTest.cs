@@ -40,6 +40,9 @@ public class MenusTest : GameTest
         Assert.False(Active("TutorialTop"));
         Assert.True(Active("AndroidRateButton"));
         Assert.False(Active("IOSRateButton"));
+        Do("platform IPhonePlayer", "scene LevelSelect", "run 0.1");
+        Assert.True(Active("IOSRateButton"));
+        Assert.False(Active("AndroidRateButton"));
     }
 
     [Fact]
@@ -115,7 +118,7 @@ public class MenusTest : GameTest
         int total = ScoreManager.totalScore;
         Assert.Equal("num" + total / 100 % 10, Sprite("ResultTotalScoreDigit2"));
         Do("press ResultOKButton");
-        Assert.Equal(2, PlayCountManager.getPlayCount());
+        Assert.Equal(1, PlayCountManager.getPlayCount());
         Assert.False(Active("ResultTop"));
         Assert.Equal("num" + total % 10, Sprite("HighScoreDigitsDigit4"));
         Do("type InputFieldName ELEVENCHARS", "press HighScoreOKButton");
@@ -129,9 +132,11 @@ public class MenusTest : GameTest
     [Fact]
     public void ANoHighScoreResultGoesBackToLevelSelectAndStopsTheMusic()
     {
+        var top = new HighScoreElement(1000, "TOP", "2026", "12", "14", "city in tokyo", "e-1-1").createSaveString() + "\u0001";
+        PlayerPrefs.SetString("HighScoreListKey", string.Concat(Enumerable.Repeat(top, 10)));
         Host.Start(scene: "GamePlay");
         PlayWholeStage();
-        ScoreManager.totalScore = 0;
+        ScoreManager.totalScore = 200;
         var manager = Get<GameManager>("GameManager");
         Do("press ResultOKButton");
         Assert.Equal(-1, Field<CriAtomExPlayback>(manager, "playback").GetCurrentBlockIndex());
@@ -142,6 +147,7 @@ public class MenusTest : GameTest
     [Fact]
     public void TheResultViewLaysOutThirtyTilesScrollsWithinItsEndsAndShowsCounts()
     {
+        Do("screen 1080 1080");
         Host.Start(scene: "GamePlay");
         Host.Find("Canvas").transform.FindChild("ResultByCharacterView").gameObject.SetActive(true);
         Do("run 0.1");
@@ -149,6 +155,7 @@ public class MenusTest : GameTest
         Assert.Equal(30, tiles.Count);
         var first = tiles[0].GetComponent<RectTransform>();
         float start = first.anchoredPosition.x;
+        Assert.Equal(274 * 0.5625f, Get<RectTransform>("ViewCross(Clone)").anchoredPosition.x - start, 1);
         Do("swipe ResultByCharacterView 200");
         Assert.Equal(start, first.anchoredPosition.x);
         Do("swipe ResultByCharacterView -300");
@@ -192,7 +199,7 @@ public class MenusTest : GameTest
     [Fact]
     public void TheLowestHighScoreAndTheMergeLimit()
     {
-        Assert.Equal(0, ScoreManager.getMinScoreInHighScoreList());
+        Assert.Equal(150, ScoreManager.getMinScoreInHighScoreList());
         ScoreManager.addHighScore(400, "A", "city in tokyo", "e-1-1");
         ScoreManager.addHighScore(200, "B", "city in tokyo", "e-1-1");
         ScoreManager.sortUserPrefHighScore();

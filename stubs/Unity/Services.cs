@@ -55,9 +55,13 @@ namespace UnityEngine
 
     public enum SystemLanguage { English, Japanese, French }
 
+    public enum RuntimePlatform { Android, IPhonePlayer }
+
     public static class Application
     {
         public static SystemLanguage systemLanguage = SystemLanguage.English;
+        /// <summary>The host's device; an Android device unless the host says.</summary>
+        public static RuntimePlatform platform = RuntimePlatform.Android;
         public static void LoadLevel(string name) { Engine.RequestScene(name); }
         public static void LoadLevel(int index) { Engine.RequestScene(index); }
     }
