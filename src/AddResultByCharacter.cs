@@ -33,10 +33,10 @@ public class AddResultByCharacter : MonoBehaviour {
 	/// </summary>
 	void createCharaCountResultWithCount(Sprite charaSprite,int x,int y,int count){
 		// オブジェクトを作成
-		GameObject charaImage = Instantiate (charaImageObject) as GameObject ;
-		GameObject crossImage = Instantiate (crossImageObject) as GameObject ;
-		GameObject countNumberImage = Instantiate (numberImageObject) as GameObject ;
-		GameObject countNumberImage1 = Instantiate (numberImageObject) as GameObject ;
+		GameObject charaImage = Instantiate (charaImageObject) ;
+		GameObject crossImage = Instantiate (crossImageObject) ;
+		GameObject countNumberImage = Instantiate (numberImageObject) ;
+		GameObject countNumberImage1 = Instantiate (numberImageObject) ;
 
 		ResultByCharacter resultCharacter =
 			new ResultByCharacter (gameObject,
@@ -130,7 +130,7 @@ public class AddResultByCharacter : MonoBehaviour {
 		int row = countCharacter / 3 + 1;
 		
 		RectTransform myRect = gameObject.GetComponent<RectTransform>();
-		contentsWidth = sideMargine * 2 + (float)row * xStep ;
+		contentsWidth = sideMargine * 2 + row * xStep ;
 		// Never narrower than a 1920 screen, so a few tiles still fill the view.
 		if( contentsWidth < 1920){
 			contentsWidth = 1920 ;

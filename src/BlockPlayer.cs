@@ -673,7 +673,7 @@ public class BlockPlayer : MonoBehaviour {
 		for (int i = 0; i < currentQuestionList.Count; i++) {
 			// A hit counts only once the key has been coloured and its character is moving, and
 			// only the first matching unhit question takes it.
-			if (((int)currentQuestionList[i].keyIndex == keyIndex) && (!currentQuestionList[i].hit) && (currentQuestionList[i].keyColorSet) && (currentQuestionList[i].moving) ) {
+			if ((currentQuestionList[i].keyIndex == keyIndex) && (!currentQuestionList[i].hit) && (currentQuestionList[i].keyColorSet) && (currentQuestionList[i].moving) ) {
 				hitFurusomaAndPlayEffect(currentQuestionList[i]);
 				clearKeyByHit(currentQuestionList[i]);
 				currentQuestionList[i].hit = true;
@@ -906,7 +906,7 @@ public class QuestionCSV
 	public void go()
 	{
 		moving = true;
-		startTime = (float)Time.time;
+		startTime = Time.time;
 	}
 	public void goKey()
 	{
@@ -918,7 +918,7 @@ public class QuestionCSV
 	}
 	public float getTimeFromStartTime()
 	{
-		float now = (float)Time.time;
+		float now = Time.time;
 		float t = now - startTime;
 		return t;
 	}

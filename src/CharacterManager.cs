@@ -178,7 +178,7 @@ public class CharacterManager : MonoBehaviour {
 					characterNames[count] = charname;
 
 					for( int ll = 0; ll < CHARCTER_LOAD_NUM; ll++ ) {
-						characters[count,ll] = Instantiate( Resources.Load( resourceName ) as GameObject ) as GameObject;
+						characters[count,ll] = Instantiate( Resources.Load( resourceName ) as GameObject );
 						// Copies start inactive, and being inactive is what marks a copy as free
 						// in getNonActiveCharacter.
 						characters[count ,ll].SetActive( false );
@@ -201,7 +201,7 @@ public class CharacterManager : MonoBehaviour {
 		int count = 0;
 		for( int ii = 0; ii < warusomaNames.Length; ii++ ) {
 			string resourceName = "Prefabs/Characters/" + warusomaNames[ii];
-			warusomas[count] = Instantiate( Resources.Load( resourceName ) as GameObject ) as GameObject;
+			warusomas[count] = Instantiate( Resources.Load( resourceName ) as GameObject );
 			warusomas[count].SetActive( false );
 			warusomas[count].AddComponent<MoveWarusoma>();
 			warusomas[count].AddComponent<WarusomaTouch>();
@@ -250,9 +250,7 @@ public class CharacterManager : MonoBehaviour {
 		for( int jj = 0; jj < CHARCTER_LOAD_NUM; jj++ ) {
 			if( characters[nameIndex,jj].activeSelf ) {
 				MoveFurusoma mf = characters[nameIndex,jj].GetComponent<MoveFurusoma>();
-				// The object casts compare references, so only the exact QuestionCSV instance
-				// matches, not an equal one.
-				if( ( mf != null ) &&( (object)mf.questionCSV == (object)q )) {
+				if( ( mf != null ) &&( mf.questionCSV == q )) {
 					 return characters[nameIndex,jj];
 				}
 			}

@@ -13,10 +13,10 @@ public class FItToScreenSizeOnly : MonoBehaviour {
 	void Start () {
 
 		// 本来の画面比率
-		float targetAspect = (float)originalHeight/(float)originalWidth;
+		float targetAspect = (float)originalHeight/originalWidth;
 
 		// 現在の画面比率
-		float screenAspect = (float)Screen.height / (float)Screen.width;
+		float screenAspect = (float)Screen.height / Screen.width;
 
 		RectTransform myRect = GetComponent<RectTransform>();
 
@@ -24,11 +24,11 @@ public class FItToScreenSizeOnly : MonoBehaviour {
 		// Taller screen than 16:9 means width limits; e.g. 1080 wide gives ratio 0.5625.
 		if(screenAspect > targetAspect){
 			// レターボックス（上下に黒帯が入る）
-			screenRatio = (float)Screen.width / (float)originalWidth ;
+			screenRatio = (float)Screen.width / originalWidth ;
 
 		} else{
 			// ピラーボックス（左右に黒帯が入る）
-			screenRatio = (float)Screen.height / (float)originalHeight ;
+			screenRatio = (float)Screen.height / originalHeight ;
 
 		}
 		myRect.sizeDelta = new Vector2(myRect.sizeDelta.x * screenRatio , myRect.sizeDelta.y * screenRatio ); 

@@ -17,21 +17,21 @@ public class FitToScreen : MonoBehaviour {
 
 		
 		// 本来の画面比率
-		float targetAspect = (float)originalHeight/(float)originalWidth;
+		float targetAspect = (float)originalHeight/originalWidth;
 
 		// 現在の画面比率
-		float screenAspect = (float)Screen.height / (float)Screen.width;
+		float screenAspect = (float)Screen.height / Screen.width;
 
 		RectTransform myRect = GetComponent<RectTransform>();
 
 		float screenRatio = 1.0f;
 		if(screenAspect > targetAspect){
 			// レターボックス（上下に黒帯が入る）
-			screenRatio = (float)Screen.width / (float)originalWidth ;
+			screenRatio = (float)Screen.width / originalWidth ;
 
 		} else{
 			// ピラーボックス（左右に黒帯が入る）
-			screenRatio = (float)Screen.height / (float)originalHeight ;
+			screenRatio = (float)Screen.height / originalHeight ;
 
 		}
 		myRect.sizeDelta = new Vector2(myRect.sizeDelta.x * screenRatio , myRect.sizeDelta.y * screenRatio ); 

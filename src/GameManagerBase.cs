@@ -315,7 +315,7 @@ public class GameManagerBase : MonoBehaviour {
     private void detectMouse () {
         if(Input.GetMouseButtonDown(0)){
             checkingRay = false;
-            checkRayAndResigtKeyPush ((Vector2)Input.mousePosition);
+            checkRayAndResigtKeyPush (Input.mousePosition);
             checkingRay = false;
         }
     }

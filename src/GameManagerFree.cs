@@ -156,7 +156,7 @@ public class GameManagerFree : GameManagerBase {
         yield return new WaitForEndOfFrame();
         startCriCue ();
         musicStarted = true;
-        ScoreManager scoreManagerInstance = scoreManager.GetComponent<ScoreManager>() as ScoreManager;
+        ScoreManager scoreManagerInstance = scoreManager.GetComponent<ScoreManager>();
         scoreManagerInstance.setCurrentLevelName (questionCsvFileName);
     }
 
@@ -256,7 +256,7 @@ public class GameManagerFree : GameManagerBase {
         if (rndValue > 0.25f) {
             return;
         }
-        DomeMovement domeMovementScriptInstance = DomeTopObject.GetComponent<DomeMovement>() as DomeMovement;
+        DomeMovement domeMovementScriptInstance = DomeTopObject.GetComponent<DomeMovement>();
         domeMovementScriptInstance.changeMode ();
     }
 
@@ -289,7 +289,7 @@ public class GameManagerFree : GameManagerBase {
                 nextBlockisBack = false;
             }
             if (currentIndex == -1 && musicStarted) {
-                ScoreManager scoreManagerInstance = scoreManager.GetComponent<ScoreManager>() as ScoreManager;
+                ScoreManager scoreManagerInstance = scoreManager.GetComponent<ScoreManager>();
                 scoreManagerInstance.savePlayedForLevel ();
                 SceneManager.LoadScene("LevelSelect");
             }
@@ -322,7 +322,7 @@ public class GameManagerFree : GameManagerBase {
             // are recorded.
             clearMidiPushedIndex ();
 
-            CharacterManager characterManagerScript = characterManager.GetComponent<CharacterManager> () as CharacterManager;
+            CharacterManager characterManagerScript = characterManager.GetComponent<CharacterManager> ();
             characterManagerScript.updateFrusomas ();
         }
     }
@@ -338,7 +338,7 @@ public class GameManagerFree : GameManagerBase {
                 if ( checkFreePlayFrusomaArray[i].elaspedTime > 3f){
                     GameObject gameObject2Catch = checkFreePlayFrusomaArray[i].gameObject;
                     if ( gameObject2Catch.activeSelf){
-                        MoveFurusoma tmpMoveFurusoma = gameObject2Catch.GetComponent<MoveFurusoma> () as MoveFurusoma;
+                        MoveFurusoma tmpMoveFurusoma = gameObject2Catch.GetComponent<MoveFurusoma> ();
                         if (tmpMoveFurusoma != null) {
                             // After 3 seconds an active character is caught and bursts into
                             // particles; finger is 0-based and startFire1 takes it plus one.
@@ -348,7 +348,7 @@ public class GameManagerFree : GameManagerBase {
                                                     , gameObject2Catch.transform.position.y
                                                     , gameObject2Catch.transform.position.z);
                             ParticleManager particleManaerInstance 
-                                = ParticleManagerObject.GetComponent<ParticleManager>() as ParticleManager;
+                                = ParticleManagerObject.GetComponent<ParticleManager>();
                             // フリー演奏モードでは通常のCATCH1を使用する
                             particleManaerInstance.startFire1 (checkFreePlayFrusomaArray [i].finger + 1 , pos);
 

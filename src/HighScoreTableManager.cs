@@ -41,31 +41,31 @@ public class HighScoreLineManager : MonoBehaviour {
 	
 		GameObject imageBlueLineObject=null;
 		if (y%2==0) {
-			imageBlueLineObject=Instantiate(ImageBlueLineOddObject) as GameObject;
+			imageBlueLineObject=Instantiate(ImageBlueLineOddObject);
 		} else {
-			imageBlueLineObject=Instantiate(ImageBlueLineEvenObject) as GameObject;
+			imageBlueLineObject=Instantiate(ImageBlueLineEvenObject);
 		}
-		GameObject imageRankHighNumberObject=Instantiate(ImageNumberObject) as GameObject;
-		GameObject imageRankLowNumberObject=Instantiate(ImageNumberObject) as GameObject;
-		GameObject textRankObject		   =Instantiate(Text52PtObject) as GameObject;
-		GameObject imageScoreDigit5Object  =Instantiate(ImageNumberObject) as GameObject;
-		GameObject imageScoreDigit4Object  =Instantiate(ImageNumberObject) as GameObject;
-		GameObject imageScorecommaObject   =Instantiate(ImageCommaObject) as GameObject;
-		GameObject imageScoreDigit3Object  =Instantiate(ImageNumberObject) as GameObject;
-		GameObject imageScoreDigit2Object  =Instantiate(ImageNumberObject) as GameObject;
-		GameObject imageScoreDigit1Object  =Instantiate(ImageNumberObject) as GameObject;
+		GameObject imageRankHighNumberObject=Instantiate(ImageNumberObject);
+		GameObject imageRankLowNumberObject=Instantiate(ImageNumberObject);
+		GameObject textRankObject		   =Instantiate(Text52PtObject);
+		GameObject imageScoreDigit5Object  =Instantiate(ImageNumberObject);
+		GameObject imageScoreDigit4Object  =Instantiate(ImageNumberObject);
+		GameObject imageScorecommaObject   =Instantiate(ImageCommaObject);
+		GameObject imageScoreDigit3Object  =Instantiate(ImageNumberObject);
+		GameObject imageScoreDigit2Object  =Instantiate(ImageNumberObject);
+		GameObject imageScoreDigit1Object  =Instantiate(ImageNumberObject);
 		
-		GameObject imageDateYearHighObject  =Instantiate(ImageNumberObject) as GameObject;
-		GameObject imageDateYearLowObject   =Instantiate(ImageNumberObject) as GameObject;
-		GameObject imageDateSlash1Object    =Instantiate(ImageNumberObject) as GameObject;
-		GameObject imageDateMonthHighObject =Instantiate(ImageNumberObject) as GameObject;
-		GameObject imageDateMonthLowObject  =Instantiate(ImageNumberObject) as GameObject;
-		GameObject imageDateSlash2Object    =Instantiate(ImageNumberObject) as GameObject;
-		GameObject imageDateDayHighObject   =Instantiate(ImageNumberObject) as GameObject;
-		GameObject imageDateDayLowObject    =Instantiate(ImageNumberObject) as GameObject;
+		GameObject imageDateYearHighObject  =Instantiate(ImageNumberObject);
+		GameObject imageDateYearLowObject   =Instantiate(ImageNumberObject);
+		GameObject imageDateSlash1Object    =Instantiate(ImageNumberObject);
+		GameObject imageDateMonthHighObject =Instantiate(ImageNumberObject);
+		GameObject imageDateMonthLowObject  =Instantiate(ImageNumberObject);
+		GameObject imageDateSlash2Object    =Instantiate(ImageNumberObject);
+		GameObject imageDateDayHighObject   =Instantiate(ImageNumberObject);
+		GameObject imageDateDayLowObject    =Instantiate(ImageNumberObject);
 		
-		GameObject imageStageObject			=Instantiate(ImageStageObject) as GameObject;
-		GameObject textNamelObject		    =Instantiate(Text44PtObject) as GameObject;
+		GameObject imageStageObject			=Instantiate(ImageStageObject);
+		GameObject textNamelObject		    =Instantiate(Text44PtObject);
 
 		HighScoreLine hsLine=new HighScoreLine(gameObject,
 			imageBlueLineObject,
@@ -98,9 +98,9 @@ public class HighScoreLineManager : MonoBehaviour {
 	private void createHighScoreLineOnlyBG(int y){
 		GameObject imageBlueLineObject=null;
 		if (y%2==0) {
-			imageBlueLineObject=Instantiate(ImageBlueLineOddObject) as GameObject;
+			imageBlueLineObject=Instantiate(ImageBlueLineOddObject);
 		} else {
-			imageBlueLineObject=Instantiate(ImageBlueLineEvenObject) as GameObject;
+			imageBlueLineObject=Instantiate(ImageBlueLineEvenObject);
 		}
 		HighScoreLineOnlyBG hsOnlyBG=new HighScoreLineOnlyBG(gameObject,
 		                                                     imageBlueLineObject);

@@ -45,7 +45,7 @@ public class KeyHitCheck : MonoBehaviour
 			
 				if (touch.phase == TouchPhase.Began)
 				{
-					Ray ray = Camera.main.ScreenPointToRay((Vector3)touch.position);
+					Ray ray = Camera.main.ScreenPointToRay(touch.position);
 					RaycastHit hit = new RaycastHit();
 					if (Physics.Raycast(ray, out hit))
 					{

@@ -91,7 +91,7 @@ public class KeyTouch : MonoBehaviour
 		if (hasEnptySlotInCheckKey() == false) return;
 		
 		checkingRay = true;
-		Ray ray = Camera.main.ScreenPointToRay((Vector3)pos);
+		Ray ray = Camera.main.ScreenPointToRay(pos);
 		RaycastHit hit = new RaycastHit();
 		if (Physics.Raycast(ray, out hit))
 		{
@@ -160,7 +160,7 @@ public class KeyTouch : MonoBehaviour
 	{
 		if (Input.GetMouseButtonDown(0)) {
 			checkingRay = false;
-			checkRayAndResigtKeyPush((Vector2)Input.mousePosition);
+			checkRayAndResigtKeyPush(Input.mousePosition);
 			checkingRay = false;
 		}
 	}

@@ -56,11 +56,11 @@ public class ResultByCharacterManager : MonoBehaviour
         // by height, e.g. a 1080x1080 screen gives 0.5625.
         if (aspect > viewAspect) // 表示画面の方が縦長
         {
-            screenScale = (float)Screen.width/(float)originalWidth;
+            screenScale = (float)Screen.width/originalWidth;
         }
         else
         {
-            screenScale = (float)Screen.height/(float)originalHeight;
+            screenScale = (float)Screen.height/originalHeight;
         }
     }
 
@@ -196,11 +196,11 @@ public class ResultByCharacterManager : MonoBehaviour
         if (num > 99999) { return; }
         if (num <     0) { return; }
 
-        int i10000 = (int)(num / 10000);
-        int i1000  = (int)((num - 10000 * i10000)/1000);
-        int i100   = (int)((num - (10000 * i10000 + 1000 * i1000))/100);
-        int i10    = (int)((num - (10000 * i10000 + 1000 * i1000 + 100 * i100))/10);
-        int i1     = (int)(num - (10000 * i10000 + 1000 * i1000 + 100 * i100 + 10 * i10));
+        int i10000 = num / 10000;
+        int i1000  = (num - 10000 * i10000)/1000;
+        int i100   = (num - (10000 * i10000 + 1000 * i1000))/100;
+        int i10    = (num - (10000 * i10000 + 1000 * i1000 + 100 * i100))/10;
+        int i1     = num - (10000 * i10000 + 1000 * i1000 + 100 * i100 + 10 * i10);
 
         totalScoreObj[0].GetComponent<Image>().sprite = totalScoreNumberSprite[i10000];
         totalScoreObj[1].GetComponent<Image>().sprite = totalScoreNumberSprite[i1000];
@@ -215,7 +215,7 @@ public class ResultByCharacterManager : MonoBehaviour
         if (count > 99) { return; }
         if (count <  0) { return; }
 
-        int i10 = (int)count/10;
+        int i10 = count/10;
         int i1  = count - 10 * i10;
 
         Sprite sp10 = null;

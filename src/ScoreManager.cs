@@ -543,7 +543,7 @@ public class ScoreManager : MonoBehaviour {
                         keyForPref = "ac_" + strarr[i] + "_" + diff[j];
                         keyForPref += "_" + length[k] + "_" + leveltemp;
 
-                        PlayerPrefs.SetFloat(keyForPref, (float)0.0);
+                        PlayerPrefs.SetFloat(keyForPref, 0.0f);
                         PlayerPrefs.Save();
                     }
 

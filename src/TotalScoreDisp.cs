@@ -32,11 +32,11 @@ public class TotalScoreDisp : MonoBehaviour {
         if (num <     0) { return; }
 
         // Digits by repeated subtraction, e.g. 12345 gives 1, 2, 3, 4, 5.
-        int i10000 = (int)(num / 10000);
-        int i1000 = (int)((num - 10000 * i10000) / 1000);
-        int i100 = (int)((num - (10000 * i10000 + 1000 * i1000)) / 100);
-        int i10 = (int)((num - (10000 * i10000 + 1000 * i1000 + 100 * i100)) / 10);
-        int i1 = (int)(num - (10000 * i10000 + 1000 * i1000 + 100 * i100 + 10 * i10));
+        int i10000 = num / 10000;
+        int i1000 = (num - 10000 * i10000) / 1000;
+        int i100 = (num - (10000 * i10000 + 1000 * i1000)) / 100;
+        int i10 = (num - (10000 * i10000 + 1000 * i1000 + 100 * i100)) / 10;
+        int i1 = num - (10000 * i10000 + 1000 * i1000 + 100 * i100 + 10 * i10);
 
         score10000Obj.GetComponent<Image>().sprite = numberSprites[i10000];
         score1000Obj.GetComponent<Image>().sprite = numberSprites[i1000];
