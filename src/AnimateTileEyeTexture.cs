@@ -76,7 +76,6 @@ public class AnimateTileEyeTexture : MonoBehaviour {
 		}else {
 			// Otherwise the rotation is held at -90 degrees about x instead of spinning.
 			this.transform.localRotation = Quaternion.Euler( new Vector3( -90,0,0 ) );
-			this.transform.localRotation = Quaternion.Euler( new Vector3( -90,0,0 ) );
 		}
 	}
 }

@@ -918,9 +918,7 @@ public class QuestionCSV
 	}
 	public float getTimeFromStartTime()
 	{
-		float now = Time.time;
-		float t = now - startTime;
-		return t;
+		return Time.time - startTime;
 	}
 
 		

@@ -268,8 +268,7 @@ public class GameManager : GameManagerBase
         if (gameEnded) return;
         if (currentIndex <= 0)return;
         if (blockIndexList[currentIndex].ok == -1) return;
-        float r = UnityEngine.Random.value;
-        if (r > 0.25f) return;
+        if (UnityEngine.Random.value > 0.25f) return;
         GameObject wakusomaObject = characterManager.GetComponent<CharacterManager>().getWarusoma();
         if (! wakusomaObject.activeSelf) {
             MoveWarusoma wmw = wakusomaObject.GetComponent<MoveWarusoma>();
@@ -295,8 +294,7 @@ public class GameManager : GameManagerBase
     private void moveDome() {
         if (currentIndex <= 0)return;
         if (blockIndexList[currentIndex].ok == -1) return;
-        float r = UnityEngine.Random.value;
-        if (r > 0.25f) return;
+        if (UnityEngine.Random.value > 0.25f) return;
          DomeTopObject.GetComponent<DomeMovement>().changeMode();       
     }
 

@@ -252,8 +252,7 @@ public class GameManagerFree : GameManagerBase {
         if (blockIndexList [currentIndex].ok == -1) {
             return;
         }
-        float rndValue = UnityEngine.Random.value;
-        if (rndValue > 0.25f) {
+        if (UnityEngine.Random.value > 0.25f) {
             return;
         }
         DomeMovement domeMovementScriptInstance = DomeTopObject.GetComponent<DomeMovement>();

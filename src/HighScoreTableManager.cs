@@ -114,10 +114,9 @@ public class HighScoreLineManager : MonoBehaviour {
 		if (num>99) {return;}
 		if (num<0 ) {return;}
 
-		int tmp = num/10 ;
-		int digit1 = tmp;
+		int digit1 = num/10 ;
 		// Example: 27 gives digit1=2, digit0=7.
-		int digit0 = num - 10*tmp;
+		int digit0 = num - 10*digit1;
 
 		Sprite imageRankHigh=SpriteNumber[digit1];
 		Sprite imageRankLow =SpriteNumber[digit0];
