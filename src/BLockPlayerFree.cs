@@ -381,10 +381,10 @@ public class BLockPlayerFree : MonoBehaviour {
         }
 
         characterQestion.characterShift = soundShiftTable[srcIndex];
-        // A shift of 2 is turned into 0 half of the time.
-        if (characterQestion.characterShift == 2) {
+        // A sharp is turned into a flat half of the time.
+        if (characterQestion.characterShift == CharacterManager.CM_SHIFT_SHARP) {
             if (Random.value > 0.5f) {
-                characterQestion.characterShift = 0;
+                characterQestion.characterShift = CharacterManager.CM_SHIFT_FLAT;
             }
         }
 

@@ -783,12 +783,12 @@ public class QuestionCSV
 			characterPitch = 1;
 		}
 
-		characterShift = 1;
+		characterShift = CharacterManager.CM_SHIFT_NORMAL;
 		if (noteName.Contains ("s")) {
-			characterShift = 2;
+			characterShift = CharacterManager.CM_SHIFT_SHARP;
 		}
 		if (noteName.Contains ("f")) {
-			characterShift = 0;
+			characterShift = CharacterManager.CM_SHIFT_FLAT;
 		}
 
 		// フルソマのプレハブ番号

@@ -425,8 +425,8 @@ public class GameManagerBase : MonoBehaviour {
         if (noteDown) {
             if (warusomaObject != null && warusomaObject.activeSelf) {
                 MoveWarusoma warusoma = warusomaObject.GetComponent<MoveWarusoma> ();
-                // Key presses are ignored while the warusoma is in move mode 3.
-                if (warusoma.moveMode == 3) {
+                // Key presses are ignored while the warusoma sits in front of the keys.
+                if (warusoma.moveMode == MoveWarusoma.MOVE_MODE_FRONT) {
                     return;
                 }
             }

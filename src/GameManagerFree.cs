@@ -396,8 +396,8 @@ public class GameManagerFree : GameManagerBase {
         questionCsv.characterShift = soundShiftTable [targetIndex];
 
         // ランダムでシャープに変換
-        if (questionCsv.characterShift == 2 && UnityEngine.Random.value > 0.5f) {
-            questionCsv.characterShift = 0;
+        if (questionCsv.characterShift == CharacterManager.CM_SHIFT_SHARP && UnityEngine.Random.value > 0.5f) {
+            questionCsv.characterShift = CharacterManager.CM_SHIFT_FLAT;
         }
 
 

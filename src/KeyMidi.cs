@@ -105,8 +105,8 @@ public class KeyMidi : MonoBehaviour
 		if (noteDown) {
 			if (warusomaObject != null && warusomaObject.activeSelf) {
 				MoveWarusoma	moveWars = warusomaObject.GetComponent<MoveWarusoma>();
-				// While the MoveWarusoma object is in mode 3, note-downs are ignored entirely.
-				if (moveWars.moveMode == 3) return;
+				// While the warusoma sits in front of the keys, note-downs are ignored entirely.
+				if (moveWars.moveMode == MoveWarusoma.MOVE_MODE_FRONT) return;
 			}
 			
 			

@@ -179,7 +179,7 @@ public class MoveWarusoma : MonoBehaviour {
 				bodyStart.SetActive (false);
 				faceStart.SetActive (false);
 				bodyDropped.SetActive (true);
-				SEObject.GetComponent<SEPlayer> ().playSoundByIndex (0);
+				SEObject.GetComponent<SEPlayer> ().playSoundByIndex (SEPlayer.SE_WARUSOMA_ON_KEYBOARD);
 				currentPosOnLine = frontPos;
 			} else {
 				currentPosOnLine += jumpVec * Time.deltaTime;
@@ -296,7 +296,7 @@ public class MoveWarusoma : MonoBehaviour {
 
 
 		imageSwipeCount.SetActive (false);
-		SEObject.GetComponent<SEPlayer> ().playSoundByIndex (1);
+		SEObject.GetComponent<SEPlayer> ().playSoundByIndex (SEPlayer.SE_WARUSOMA_SWIPE);
 		// These override any values set in the Inspector each time.
 		leaveRadius = 30.0f;
 		leaveSwingSpeed = 4.0f;
@@ -353,6 +353,6 @@ public class MoveWarusoma : MonoBehaviour {
 		swipedVib = true;
 		swipedElaspedTime = 0.0f;
 		swipeDir = _swipeDir;
-		SEObject.GetComponent<SEPlayer> ().playSoundByIndex (0);
+		SEObject.GetComponent<SEPlayer> ().playSoundByIndex (SEPlayer.SE_WARUSOMA_ON_KEYBOARD);
 	}
 }
