@@ -32,7 +32,7 @@ public class AddLevelSelectMenu : MonoBehaviour
 	
 	private	float	contentsWidth;	
 	
-	private void addBaseImage(string levelName, string musicName, string lengthString, float x)
+	private void addBaseImage(string levelName, string musicName, string modeName, float x)
 	{
 		GameObject baseImage = Instantiate(baseImageObj);
 		baseImage.name = levelName + "_BaseImage";
@@ -43,11 +43,11 @@ public class AddLevelSelectMenu : MonoBehaviour
 		int	index = 0;
 		// An unknown mode falls back to sprite 0; a music name other than RUReady or SpeedFighter
 		// keeps the prefab's sprite.
-		if (lengthString == "easy") {
+		if (modeName == "easy") {
 			index = 0;
-		} else if (lengthString == "normal") {
+		} else if (modeName == "normal") {
 			index = 1;
-		} else if (lengthString == "hard") {
+		} else if (modeName == "hard") {
 			index = 2;
 		}
 		if (musicName == "RUReady") {
@@ -90,13 +90,13 @@ public class AddLevelSelectMenu : MonoBehaviour
 		GameObject	buttonObj;
 		int	levelIndex = 0;
 		
-		int	middleIndex = 0;
+		int	musicIndex = 0;
 		int	modeIndex = 0;
 		
 		if (musicName.IndexOf("RUReady") >= 0) {
-			middleIndex = 0;
+			musicIndex = 0;
 		} else if (musicName.IndexOf("SpeedFighter") >= 0) {
-			middleIndex = 1;
+			musicIndex = 1;
 		}
 		
 		if (modeName.IndexOf("easy") >= 0) {
@@ -110,7 +110,7 @@ public class AddLevelSelectMenu : MonoBehaviour
 		for (int lev = 0; lev < 3; lev++) {
 			// Nine buttons per music title, three per mode, e.g. SpeedFighter hard level 2 is 9 +
 			// 6 + 2 = 17.
-			int	index = middleIndex * 9 + modeIndex * 3 + lev;
+			int	index = musicIndex * 9 + modeIndex * 3 + lev;
 			buttonObj = Instantiate(buttonObjs[index]);
 			buttonObj.name = levelName + "_Level_" + levelIndex.ToString() + "_Button";
 			buttonObj.transform.SetParent(gameObject.transform, false);			
@@ -143,15 +143,15 @@ public class AddLevelSelectMenu : MonoBehaviour
 	
 	private void addFreeButton( string levelName, string musicName, float x )
 	{
-		int	middleIndex = 0;
+		int	musicIndex = 0;
 		if (musicName.IndexOf("RUReady") >= 0) {
-			middleIndex = 0;
+			musicIndex = 0;
 		} else if (musicName.IndexOf("SpeedFighter") >= 0) {
-			middleIndex = 1;
+			musicIndex = 1;
 		}
 		
 		GameObject	buttonObj;
-		buttonObj = Instantiate(freeButtonObjs[middleIndex]);
+		buttonObj = Instantiate(freeButtonObjs[musicIndex]);
 		buttonObj.name = levelName + "_Free_Button";
 		buttonObj.transform.SetParent(gameObject.transform, false);			
 		// The free button sits in a fourth row under the three level buttons.

@@ -231,9 +231,9 @@ public class BlockPlayer : MonoBehaviour {
 
 		audio.Stop ();
 
-		GameObject image = GameObject.Find (CANVAS_OBJ_NAME);
-		Transform transform = image.transform.FindChild ("ImageGameStart");
-		GameObject gameObj = transform.gameObject;
+		GameObject canvasObj = GameObject.Find (CANVAS_OBJ_NAME);
+		Transform startImageTransform = canvasObj.transform.FindChild ("ImageGameStart");
+		GameObject gameObj = startImageTransform.gameObject;
 		gameObj.SetActive (true);
 		gameObj.GetComponent<ImageFader> ().StartFade ();
 
@@ -316,8 +316,8 @@ public class BlockPlayer : MonoBehaviour {
 			if (removerNum > 0) {
 				WarusomaRemoverIndicatorObject.GetComponent<WaruRemoverIndicator> ().startSetValue (removerNum-1);
 				autoRemove = true;
-				Vector3 color = new Vector3 (0.0f, -3.0f, 3.0f);
-				ParticleManagerObject.GetComponent<ParticleManager> ().startWarusomaTrail(color, target);
+				Vector3 trailStart = new Vector3 (0.0f, -3.0f, 3.0f);
+				ParticleManagerObject.GetComponent<ParticleManager> ().startWarusomaTrail(trailStart, target);
 				// One auto-remover is used up here, which lowers both the indicator and the stored
 				// count.
 				WARManager.addWarusomaAutoRemover(-1);
@@ -389,8 +389,8 @@ public class BlockPlayer : MonoBehaviour {
 	private void displayResult()
 	{
 		keyboardTopObject.GetComponent<KeyTouch> ().gameEnd = true; // キー操作禁止  
-		GameObject image = GameObject.Find (CANVAS_OBJ_NAME);
-		Transform scrollViewTransform = image.transform.FindChild (RESULT_TOP_OBJ_NAME);
+		GameObject canvasObj = GameObject.Find (CANVAS_OBJ_NAME);
+		Transform scrollViewTransform = canvasObj.transform.FindChild (RESULT_TOP_OBJ_NAME);
 		ResultTopObject = scrollViewTransform.gameObject;
 		scrollViewTransform = scrollViewTransform.FindChild (SCROLL_VIEW_OBJ_NAME);
 		scrollViewTransform = scrollViewTransform.FindChild (CONTENT_OBJ_NAME);
@@ -398,9 +398,9 @@ public class BlockPlayer : MonoBehaviour {
 		ResultTopObject.SetActive (true);
 	}
 	private void showClear(){
-		GameObject image = GameObject.Find (CANVAS_OBJ_NAME);
-		Transform scrollViewTransform = image.transform.FindChild ("ImageGameClear");
-		GameObject gameObj = scrollViewTransform.gameObject;
+		GameObject canvasObj = GameObject.Find (CANVAS_OBJ_NAME);
+		Transform gameClearTransform = canvasObj.transform.FindChild ("ImageGameClear");
+		GameObject gameObj = gameClearTransform.gameObject;
 		gameObj.SetActive (true);
 		gameObj.GetComponent<ImageFader> ().StartFade ();
 	}
@@ -637,8 +637,8 @@ public class BlockPlayer : MonoBehaviour {
 		scoreManager.GetComponent<ScoreManager> ().addScoreByTimeFromStart (time);
 		scoreManager.GetComponent<ScoreManager> ().addCountByCharacterType (q);
 
-		Vector3 color = new Vector3(target.transform.position.x, target.transform.position.y, target.transform.position.z);
-		ParticleManagerObject.GetComponent<ParticleManager> ().startFire1 (q.finger, color);
+		Vector3 targetPos = new Vector3(target.transform.position.x, target.transform.position.y, target.transform.position.z);
+		ParticleManagerObject.GetComponent<ParticleManager> ().startFire1 (q.finger, targetPos);
 
 	}
 

@@ -373,9 +373,9 @@ public class GameManagerFree : GameManagerBase {
     }
 
     private void startFurusoma(int index){
-        int resultForChangeTargetIndex = getEmptyCheckFreeFrusomaIndex ();
+        int emptyIndex = getEmptyCheckFreeFrusomaIndex ();
         // 空きリストが無かった場合は、処理を終える。
-        if (resultForChangeTargetIndex == -1) {
+        if (emptyIndex == -1) {
             return;
         }
 
@@ -406,16 +406,16 @@ public class GameManagerFree : GameManagerBase {
         GameObject targetGameObject 
             = characterManager.GetComponent<CharacterManager> ().getNonActiveCharacter (questionCsv);
         if (targetGameObject != null) {
-            int positionType = UnityEngine.Random.Range (0, 3);
+            int slide = UnityEngine.Random.Range (0, 3);
             MoveFurusoma tmpMoveFurSoma = targetGameObject.GetComponent<MoveFurusoma> ();
             // AwakeされてないとcharactorがsetされてないためError落ち。
-            tmpMoveFurSoma.moveStart (positionType, 2.3529413f, questionCsv);
+            tmpMoveFurSoma.moveStart (slide, 2.3529413f, questionCsv);
 
             furusomaDispCount++;
 
-            checkFreePlayFrusomaArray [resultForChangeTargetIndex].gameObject = targetGameObject;
-            checkFreePlayFrusomaArray [resultForChangeTargetIndex].elaspedTime = 0f;
-            checkFreePlayFrusomaArray [resultForChangeTargetIndex].finger = questionCsv.characterFinger;
+            checkFreePlayFrusomaArray [emptyIndex].gameObject = targetGameObject;
+            checkFreePlayFrusomaArray [emptyIndex].elaspedTime = 0f;
+            checkFreePlayFrusomaArray [emptyIndex].finger = questionCsv.characterFinger;
         } else {
             Debug.Log ("checkStartFurusoma target is null");
         }

@@ -47,7 +47,7 @@ public class HighScoreLineManager : MonoBehaviour {
 		}
 		GameObject imageRankHighNumberObject=Instantiate(ImageNumberObject);
 		GameObject imageRankLowNumberObject=Instantiate(ImageNumberObject);
-		GameObject textRankObject		   =Instantiate(Text52PtObject);
+		GameObject textNameObject		   =Instantiate(Text52PtObject);
 		GameObject imageScoreDigit5Object  =Instantiate(ImageNumberObject);
 		GameObject imageScoreDigit4Object  =Instantiate(ImageNumberObject);
 		GameObject imageScorecommaObject   =Instantiate(ImageCommaObject);
@@ -65,13 +65,13 @@ public class HighScoreLineManager : MonoBehaviour {
 		GameObject imageDateDayLowObject    =Instantiate(ImageNumberObject);
 		
 		GameObject imageStageObject			=Instantiate(ImageStageObject);
-		GameObject textNamelObject		    =Instantiate(Text44PtObject);
+		GameObject textLevelObject		    =Instantiate(Text44PtObject);
 
 		HighScoreLine hsLine=new HighScoreLine(gameObject,
 			imageBlueLineObject,
 			imageRankHighNumberObject,
 			imageRankLowNumberObject,
-			textRankObject,
+			textNameObject,
 			imageScoreDigit5Object,
 			imageScoreDigit4Object,
 			imageScorecommaObject,
@@ -87,7 +87,7 @@ public class HighScoreLineManager : MonoBehaviour {
 			imageDateDayHighObject,
 			imageDateDayLowObject,
 			imageStageObject,
-			textNamelObject);
+			textLevelObject);
 
 		// Example: 10 rows gives height 1320, yStart 660-40=620, so row 3 sits at 620-396=224.
 		float yPos=yStart-y*yStep;

@@ -229,8 +229,8 @@ public class KeyColor : MonoBehaviour
         }
         else
         {
-            int scoreIndex = colorIndexStack[keyIndex, colorIndexStackDepth[keyIndex] - 1];
-            keyObj.GetComponent<Renderer>().material = materialList[scoreIndex];
+            int colorIndex = colorIndexStack[keyIndex, colorIndexStackDepth[keyIndex] - 1];
+            keyObj.GetComponent<Renderer>().material = materialList[colorIndex];
         }
     }
     

@@ -658,13 +658,13 @@ public class ScoreManager : MonoBehaviour {
     public static void testHexSpliter()
     {
 
-        string[] aaa = { "AAA", "BBB", "CCC" };
+        string[] testStrings = { "AAA", "BBB", "CCC" };
         string v = null;
 
         for (int i = 0; i < 3; i++)
         {
 
-            v += aaa[i];
+            v += testStrings[i];
             v += '\u0001';
         }
         string[] sa = v.Split('\u0001');

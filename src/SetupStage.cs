@@ -63,11 +63,11 @@ public class SetupStage : MonoBehaviour {
 		StringReader reader = new StringReader(csvFile.text);
 		while (reader.Peek() > -1) {
 			string line = reader.ReadLine();
-			string[] tride = line.Split(',');
+			string[] values = line.Split(',');
 			float[] beats = new float[3];
-			for(int i=1;i<tride.Length;i++)
+			for(int i=1;i<values.Length;i++)
 			{
-				beats[i-1] = float.Parse( tride[i] );
+				beats[i-1] = float.Parse( values[i] );
 			}
 			keyColorBeatList.Add(beats);
 		}
@@ -188,18 +188,18 @@ public class SetupStage : MonoBehaviour {
 	
 	public string getLevelString() {
 		string modeName = null;
-		string songName = null;
-		string songLevelName = null;
+		string lengthString = null;
+		string levelString = null;
 		
 		if (modeIndex == 0)
 			modeName = "easy";
 		else
 			modeName = "hard";
 
-		songName = (lengthIndex + 1).ToString();
-		songLevelName = (levelIndex + 1).ToString();
+		lengthString = (lengthIndex + 1).ToString();
+		levelString = (levelIndex + 1).ToString();
 		// Formatted as mode-length-level with length and level counted from 1, e.g. 0-2-3.
-		return modeIndex + "-" + songName + "-" + songLevelName;
+		return modeIndex + "-" + lengthString + "-" + levelString;
 	}
 
 }

@@ -46,8 +46,8 @@ public class WarusomaTouch : MonoBehaviour {
 				if (diff.magnitude > swipeLength) {
 					MoveWarusoma mw = this.gameObject.GetComponent<MoveWarusoma> ();
 					if (mw != null) {
-						int remination = mw.swiped ();
-						if (remination <= 0) {
+						int remaining = mw.swiped ();
+						if (remaining <= 0) {
 							int dir = MoveWarusoma.RUN_AWAY_DIR_LEFT;
 							if (diff.x > 0.0f) {
 								dir = MoveWarusoma.RUN_AWAY_DIR_RIGHT;
