@@ -12,12 +12,12 @@ public class BlockIndexCSV {
     /// ok or bwd means there is no target.
     /// </summary>
     public void parseLine(string line) {
-        string[] array = line.Split(',');
-        index = int.Parse(array[0]);
-        ok = int.Parse(array[1]);
-        loop = int.Parse(array[2]);
-        bwd = int.Parse(array[3]);
-        blockType = int.Parse(array[4]);
+        string[] values = line.Split(',');
+        index = int.Parse(values[0]);
+        ok = int.Parse(values[1]);
+        loop = int.Parse(values[2]);
+        bwd = int.Parse(values[3]);
+        blockType = int.Parse(values[4]);
     }
 
     public void dump() {

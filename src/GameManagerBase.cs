@@ -230,8 +230,8 @@ public class GameManagerBase : MonoBehaviour {
     }
 
     private bool hasEnptySlotInCheckKey () {
-        foreach (CheckKeyGameObject tmp in pushedKeyArray) {
-            if ( tmp.gameObject == null ) {
+        foreach (CheckKeyGameObject check in pushedKeyArray) {
+            if ( check.gameObject == null ) {
                 return true;
             }
         }
@@ -239,11 +239,11 @@ public class GameManagerBase : MonoBehaviour {
     }
 
     private void setCheckKey(GameObject _gameObject, Vector2 _pos){
-        foreach (CheckKeyGameObject tmp in pushedKeyArray) {
-            if ( tmp.gameObject == null ) {
-                tmp.gameObject = _gameObject;
-                tmp.elaspedTime = 0;
-                tmp.pos = _pos;
+        foreach (CheckKeyGameObject check in pushedKeyArray) {
+            if ( check.gameObject == null ) {
+                check.gameObject = _gameObject;
+                check.elaspedTime = 0;
+                check.pos = _pos;
                 break;
             }
         }
@@ -287,14 +287,14 @@ public class GameManagerBase : MonoBehaviour {
     /// forever.
     /// </summary>
     private void updateCheckKey () {
-        foreach (CheckKeyGameObject tmp in pushedKeyArray) {
-            if ( tmp.gameObject != null ) {
-                tmp.elaspedTime += Time.deltaTime;
-                if (tmp.elaspedTime > pushTime) {
-                    KeyMovement keyMovementScriptinstance = tmp.gameObject.GetComponent<KeyMovement>();
+        foreach (CheckKeyGameObject check in pushedKeyArray) {
+            if ( check.gameObject != null ) {
+                check.elaspedTime += Time.deltaTime;
+                if (check.elaspedTime > pushTime) {
+                    KeyMovement keyMovementScriptinstance = check.gameObject.GetComponent<KeyMovement>();
                     if (keyMovementScriptinstance != null) {
                         keyMovementScriptinstance.setReleased();
-                        tmp.gameObject = null;
+                        check.gameObject = null;
                     }
                 }
             }
@@ -365,8 +365,8 @@ public class GameManagerBase : MonoBehaviour {
     }
 
     private bool hasKeyIndexEmpty(){
-        foreach (int tmp in keyIndexArray) {
-            if ( tmp == -1 ) {
+        foreach (int index in keyIndexArray) {
+            if ( index == -1 ) {
                 return true;
             }
         }
