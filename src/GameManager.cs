@@ -458,7 +458,7 @@ public class GameManager : GameManagerBase
                 if (furusomaObject != null) {
                     MoveFurusoma mf = furusomaObject.GetComponent<MoveFurusoma>();
                     mf.initialize();
-                    mf.moveStart(currentQuestionList[i].movement, 2.3529413f, currentQuestionList[i]);
+                    mf.moveStart(currentQuestionList[i].movement, 20.0f/8.5f, currentQuestionList[i]);
                     currentQuestionList[i].go();
                     startedFurusomaObjectList.Add(furusomaObject);
                 } else {

@@ -409,7 +409,7 @@ public class GameManagerFree : GameManagerBase {
             int slide = UnityEngine.Random.Range (0, 3);
             MoveFurusoma tmpMoveFurSoma = targetGameObject.GetComponent<MoveFurusoma> ();
             // AwakeされてないとcharactorがsetされてないためError落ち。
-            tmpMoveFurSoma.moveStart (slide, 2.3529413f, questionCsv);
+            tmpMoveFurSoma.moveStart (slide, 20.0f/8.5f, questionCsv);
 
             furusomaDispCount++;
 
