@@ -392,10 +392,10 @@ public class BLockPlayerFree : MonoBehaviour {
         GameObject targetFuru = characterManager.GetComponent<CharacterManager>().getNonActiveCharacter(characterQestion);
         if (targetFuru != null) {
 
-            int speedRand = Random.Range(0,3);
+            int slide = Random.Range(0,3);
 
             MoveFurusoma targetMoveFurusoma = targetFuru.GetComponent<MoveFurusoma>();
-            targetMoveFurusoma.moveStart(speedRand, 1f / 0.425f, characterQestion);
+            targetMoveFurusoma.moveStart(slide, 1f / 0.425f, characterQestion);
             furusomaDispCount ++;
 
             checkFreePlayFrusomaArray[emptyIndex].gameObject = targetFuru;
